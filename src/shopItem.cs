@@ -30,13 +30,13 @@ public class shopItem : MonoBehaviour
 		if(GV.bNet)
 			return;
 		
-		GV.bNet = true;
-		
 		if(idx == 3004)		// ad
 		{						
 			if(myAccount.instance.account.bAd)			
 				return;			
 		}
+		
+		GV.bNet = true;
 		
 		GameObject obj = GameObject.Find("MainManager");
 		obj.SendMessage("onShopCash", idx);			

@@ -1,0 +1,34 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public static class WarriorPriceStorage
+{
+	[Serializable]
+	public class Item
+	{
+		public int ID;
+		public int Gold;
+	}
+
+	static Dictionary<int, Item> table;
+
+	// number of warriors that can be bought: prices 9000 .. 9000 + Count - 1
+	public static int Count
+	{
+		get
+		{
+			Get(9000);
+			return table.Count;
+		}
+	}
+
+	public static Item Get(int id)
+	{
+		if (table == null)
+			table = TableLoader.Load<Item>("WarriorPrice");
+		Item item;
+		table.TryGetValue(id, out item);
+		return item;
+	}
+}

@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine's PlayerPrefs: ints, floats and strings kept in playerprefs.json in Host.PlayerPrefsFolder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		class Store
+		{
+			public Dictionary<string, int> ints = new Dictionary<string, int>();
+			public Dictionary<string, float> floats = new Dictionary<string, float>();
+			public Dictionary<string, string> strings = new Dictionary<string, string>();
+		}
+
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+		static Store store;
+		static string loadedFrom;
+
+		static string FilePath
+		{
+			get
+			{
+				string folder = Host.PlayerPrefsFolder ?? Path.Combine(AppContext.BaseDirectory, "PlayerPrefs");
+				return Path.Combine(folder, "playerprefs.json");
+			}
+		}
+
+		// Reads the file again whenever the folder has changed since the last read.
+		static Store Data
+		{
+			get
+			{
+				string path = FilePath;
+				if (store == null || loadedFrom != path) {
+					store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path), options) : new Store();
+					loadedFrom = path;
+				}
+				return store;
+			}
+		}
+
+		static void Remove(Store s, string key)
+		{
+			s.ints.Remove(key);
+			s.floats.Remove(key);
+			s.strings.Remove(key);
+		}
+
+		public static void SetInt(string key, int value) { Store s = Data; Remove(s, key); s.ints[key] = value; Save(); }
+		public static void SetFloat(string key, float value) { Store s = Data; Remove(s, key); s.floats[key] = value; Save(); }
+		public static void SetString(string key, string value) { Store s = Data; Remove(s, key); s.strings[key] = value ?? ""; Save(); }
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			int v;
+			return Data.ints.TryGetValue(key, out v) ? v : defaultValue;
+		}
+
+		public static float GetFloat(string key, float defaultValue = 0f)
+		{
+			float v;
+			return Data.floats.TryGetValue(key, out v) ? v : defaultValue;
+		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			string v;
+			return Data.strings.TryGetValue(key, out v) ? v : defaultValue;
+		}
+
+		public static bool HasKey(string key)
+		{
+			Store s = Data;
+			return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
+		}
+
+		public static void DeleteKey(string key) { Remove(Data, key); Save(); }
+
+		public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
+
+		public static void Save()
+		{
+			Store s = Data;
+			Directory.CreateDirectory(Path.GetDirectoryName(loadedFrom));
+			File.WriteAllText(loadedFrom, JsonSerializer.Serialize(s, options));
+		}
+	}
+}

@@ -1,0 +1,128 @@
+using UnityEngine;
+using Xunit;
+
+// Jobs 14-17: the battle ground, from the battle scene's load and the player's taps.
+public class BattleGroundTests : GameTest
+{
+	static Transform FirstBase(BasePosition bp)
+	{
+		foreach (Transform t in bp.middleBase.transform) if (t.gameObject.activeSelf) return t;
+		return null;
+	}
+
+	[Fact]
+	public void Start_ReadyThenStart_TilesRiseInTurn_TapStartsSquadAndTimer()
+	{
+		GameManager gm = BattleScene.Load();
+		Assert.Equal(GameManager.GAMESTATE.IDLE, gm.mGameState);
+		Host.Step();
+		Assert.Equal(GameManager.GAMESTATE.READY, gm.mGameState);
+
+		BasePosition bp = BattleScene.Ground;
+		Transform g = (GV.startDir ? bp.hBridge.transform : bp.vBridge.transform).FindChild(GV.gCubeSize.ToString("D2"));
+		int[] up = new int[bp.bridgeCount];
+		int frame = 0;
+		Assert.True(Host.StepUntil(() =>
+		{
+			frame++;
+			for (int i = 0; i < up.Length; i++)
+				if (up[i] == 0 && g.GetChild(i).localPosition.y == 0f) up[i] = frame;
+			return up[up.Length - 1] > 0;
+		}, 5f));
+		for (int i = 1; i < up.Length; i++) Assert.True(up[i] > up[i - 1]);
+
+		Assert.True(Host.StepUntil(() => gm.mGameState == GameManager.GAMESTATE.START, 5f));
+		Assert.True(gm.tapLable.gameObject.activeSelf);
+		Vector3 p = gm.warriors.transform.position;
+		string time = gm.gameUI.lbTime.text;
+		Host.StepSeconds(1f);
+		Assert.Equal(p, gm.warriors.transform.position);
+		Assert.Equal(time, gm.gameUI.lbTime.text);
+
+		gm.OnLeftClick();
+		Assert.Equal(GameManager.GAMESTATE.MOVE, gm.mGameState);
+		Assert.False(gm.tapLable.gameObject.activeSelf);
+		Host.StepSeconds(1f);
+		Assert.Equal(gm.QuestItem.fSpeed_Warrior, (gm.warriors.transform.position - p).magnitude, 1);
+		Assert.NotEqual(time, gm.gameUI.lbTime.text);
+	}
+
+	[Fact]
+	public void Steering_RightTapsKeepTheSquad_WrongTapDropsWarriors_LeaderFallFailsRun()
+	{
+		GameManager gm = BattleScene.Walk();
+		int turns = 0;
+		Assert.True(BattleScene.StepUntil(() => { if (BattleScene.Steer()) turns++; return turns == 2; }, 30f));
+		Host.Step(30);
+		Assert.Equal(GV.gMyWarriorCount, gm.remainW_Count);
+		Assert.Equal(GameManager.GAMESTATE.MOVE, gm.mGameState);
+
+		Assert.True(BattleScene.StepUntil(() => BattleScene.Steer(true), 30f));
+		GameObject bossDrop = gm.gameUI.menuObj.transform.FindChild("Mission_Fail/AD_BossDrop").gameObject;
+		Assert.True(Host.StepUntil(() => bossDrop.activeSelf, 10f));
+		Assert.True(gm.remainW_Count < GV.gMyWarriorCount);
+		Assert.Equal(GameManager.GAMESTATE.FAILED, gm.mGameState);
+		Assert.Null(Object.FindObjectOfType<bossAniControl>().transform.parent.parent);
+	}
+
+	[Fact]
+	public void Pickups_RubyAddsGoldWithText_KeySlowLowersSpeedUntilItsIconEmpties()
+	{
+		GameManager gm = BattleScene.Walk();
+		Assert.True(BattleScene.StepUntil(() => GV.gGameGold > 0, 30f));
+		int gold = GV.gGameGold;
+		Assert.InRange(gold, gm.QuestItem.Gold_Min, gm.QuestItem.Gold_Max);
+		Assert.Equal("+" + gold, gm.gameUI.mObjPoll[0].GetComponentInChildren<UILabel>().text);
+		GameObject ruby = gm.mGold2Obj.Find(o => o.transform.FindChild("Gain_Ruby").gameObject.activeSelf);
+		BattleScene.StepUntil(() => false, 1.1f);
+		Assert.False(ruby.activeSelf);
+		Assert.True(ruby.GetComponent<SilverCollider>().getReadyStatus);
+
+		// the key on the first middle base; a used key is laid again under a warrior until it gives the slow
+		Assert.True(BattleScene.StepUntil(() => Host.PlayedSounds.Contains("Gain_Key"), 30f));
+		GameObject icon = gm.gameUI.ItemObj.transform.GetChild(0).gameObject;
+		float speed = 0f;
+		Assert.True(BattleScene.StepUntil(() =>
+		{
+			if (icon.activeSelf) return true;
+			speed = gm.QuestItem.fSpeed_Warrior;
+			GameObject key = gm.mGoldObj[0];
+			if (!key.activeSelf)
+			{
+				key.transform.position = BattleScene.Warrior(0).position;
+				key.transform.FindChild("Gain_Key").gameObject.SetActive(false);
+				key.transform.FindChild("Body").gameObject.SetActive(true);
+				key.SetActive(true);
+			}
+			return false;
+		}, 60f));
+		int slow = int.Parse(icon.transform.FindChild("Label").GetComponent<UILabel>().text.Trim('-', '%'));
+		Assert.InRange(slow, 10, 30);
+		Assert.Equal(speed - speed * 0.01f * slow, gm.QuestItem.fSpeed_Warrior, 4);
+		Assert.True(BattleScene.StepUntil(() => !icon.activeSelf, 6f));
+		Assert.Equal(speed, gm.QuestItem.fSpeed_Warrior);
+	}
+
+	[Fact]
+	public void Levels_MiddleBaseLaysNextBridgeFromItsSpawnAndSpeedsUp_DragonBaseAfterM1Bases()
+	{
+		GameManager gm = BattleScene.Walk();
+		BasePosition bp = BattleScene.Ground;
+		float speed = gm.QuestItem.fSpeed_Warrior;
+		int init = GV.gDragonInit;
+		Transform spawn = FirstBase(bp).FindChild(GV.startDir ? "P_2" : "P_1");
+		Transform next = GV.startDir ? bp.vBridge.transform : bp.hBridge.transform;
+
+		Assert.True(BattleScene.StepUntil(() => GV.gDragonInit > init, 30f));
+		Assert.Equal(spawn.position, next.position);
+		Assert.True(next.FindChild(GV.gCubeSize.ToString("D2")).gameObject.activeSelf);
+		Assert.Equal(speed + gm.QuestItem.Speed_Warrior_Add * 0.001f, gm.QuestItem.fSpeed_Warrior, 4);
+
+		Assert.True(BattleScene.StepUntil(() => GV.bAni, 90f));
+		Assert.Equal(gm.QuestItem.MidPan_M1_Num, GV.gDragonInit - init);
+		Assert.Equal(GV.gBaseCount, GV.gDragonInit);
+		Transform dragonBase = gm.dragonEffect.transform.parent;
+		Assert.Equal(dragonBase, Object.FindObjectOfType<DragonAnim>().transform.parent.parent.parent);
+		Assert.Equal(GV.gMyWarriorCount, gm.remainW_Count);
+	}
+}
