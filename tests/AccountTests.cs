@@ -163,7 +163,7 @@ public class AccountTests : GameTest
 	[Fact]
 	public void NoSoundPlaysWithTheSoundOptionOff()
 	{
-		StartAt(10000, true);
+		StartAt(10000, false);
 		BattleScene.Walk();
 		Host.StepSeconds(3f);
 		Assert.Empty(Host.PlayedSounds);

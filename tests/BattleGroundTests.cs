@@ -52,12 +52,12 @@ public class BattleGroundTests : GameTest
 	{
 		GameManager gm = BattleScene.Walk();
 		int turns = 0;
-		Assert.True(BattleScene.StepUntil(() => { if (BattleScene.Steer()) turns++; return turns == 2; }, 30f));
-		Host.Step(30);
+		Assert.True(Host.StepUntil(() => { if (BattleScene.Steer()) turns++; return turns == 2; }, 30f));
+		Host.Step(20);
 		Assert.Equal(GV.gMyWarriorCount, gm.remainW_Count);
 		Assert.Equal(GameManager.GAMESTATE.MOVE, gm.mGameState);
 
-		Assert.True(BattleScene.StepUntil(() => BattleScene.Steer(true), 30f));
+		Assert.True(Host.StepUntil(() => BattleScene.Steer(true), 30f));
 		GameObject bossDrop = gm.gameUI.menuObj.transform.FindChild("Mission_Fail/AD_BossDrop").gameObject;
 		Assert.True(Host.StepUntil(() => bossDrop.activeSelf, 10f));
 		Assert.True(gm.remainW_Count < GV.gMyWarriorCount);

@@ -34,8 +34,8 @@ public static class BattleScene
 
 	static Vector3 last;
 
-	// Plays the player: at the middle of a tile where the path turns, taps toward the next tile
-	// (or, wrong, the other way). True when it tapped.
+	// Plays the player: at the middle of a tile where the path turns (to the bridge's next tile, or
+	// after its last to the middle base), taps toward it (or, wrong, the other way). True when it tapped.
 	public static bool Steer(bool wrong = false)
 	{
 		GameManager gm = GameManager.instance;
@@ -46,9 +46,15 @@ public static class BattleScene
 		Vector3 dir = alongX ? Vector3.right : Vector3.forward, side = alongX ? Vector3.forward : Vector3.right;
 		BoxCollider cell = CellAt(c);
 		if (cell == null) return false;
-		Vector3 t = cell.transform.position;
-		float h = cell.size.x * 0.5f, along = Vector3.Dot(c - t, dir);
-		if (CellAt(c + dir * (h - along + 0.1f)) != null || along < -d.magnitude * 0.5f || CellAt(t + side * (h + 0.1f)) == null) return false;
+		Transform t = cell.transform;
+		float h = cell.size.x * 0.5f, along = Vector3.Dot(c - t.position, dir);
+		int next = t.GetSiblingIndex() + 1;
+		if (t.GetComponent<cubeCollider>() != null && next < Ground.bridgeCount)
+		{
+			if (Vector3.Dot(t.parent.GetChild(next).position - t.position, dir) > 0.1f) return false;
+		}
+		else if (CellAt(c + dir * (h - along + 0.1f)) != null || CellAt(t.position + side * (h + 0.1f)) == null) return false;
+		if (along < -d.magnitude * 0.5f) return false;
 		if (alongX != wrong) gm.OnLeftClick(); else gm.OnRightClick();
 		return true;
 	}
@@ -81,6 +87,7 @@ public static class BattleScene
 			{
 				t = new GameObject(part).transform;
 				t.parent = cur;
+				t.localPosition = Vector3.zero;
 			}
 			cur = t;
 		}

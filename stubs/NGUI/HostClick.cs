@@ -8,16 +8,19 @@ namespace UnityEngine
 		{
 			if (b == null || !b.isActiveAndEnabled)
 				return;
-			UIButton prev = UIButton.current;
-			UIButton.current = b;
-			try
-			{
-				EventDelegate.Execute(b.onClick);
-			}
-			finally
-			{
-				UIButton.current = prev;
-			}
+			// Run as a frame's call: a level loaded by a handler loads when it is done, as at the end of a frame.
+			Run(() => {
+				UIButton prev = UIButton.current;
+				UIButton.current = b;
+				try
+				{
+					EventDelegate.Execute(b.onClick);
+				}
+				finally
+				{
+					UIButton.current = prev;
+				}
+			});
 		}
 	}
 }

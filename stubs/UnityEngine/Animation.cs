@@ -50,9 +50,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying { get { foreach (AnimationState s in states.Values) if (s.playing) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.playing; }
-
 		public bool Play(string name)
 		{
 			foreach (AnimationState s in states.Values) if (s.name != name) s.playing = false;
@@ -61,9 +58,7 @@ namespace UnityEngine
 			state.playing = true;
 			return true;
 		}
-		public void CrossFade(string name) { Play(name); }
 		public void Stop() { foreach (AnimationState s in states.Values) { s.playing = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; s.playing = false; s.time = 0f; }
 
 		internal void Advance(float dt)
 		{

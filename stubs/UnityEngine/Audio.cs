@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's AudioSource and AudioClip: no sound device; every audible play is recorded in Host.PlayedSounds by clip name.
+// Stand-in for the Unity engine's AudioSource and AudioClip: no sound device; every play is recorded in Host.PlayedSounds by clip name.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -9,19 +9,17 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
-		public bool mute, loop;
+		public bool loop;
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; Record(clip); }
 		public void PlayOneShot(AudioClip clip) { Record(clip); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { if (volumeScale > 0f) Record(clip); }
 		public void Stop() { playing = false; }
 
 		void Record(AudioClip c)
 		{
-			if (c != null && !mute && volume > 0f) Host.PlayedSounds.Add(c.name);
+			if (c != null) Host.PlayedSounds.Add(c.name);
 		}
 	}
 }

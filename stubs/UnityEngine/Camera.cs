@@ -5,19 +5,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+		public float fieldOfView = 60f, orthographicSize = 5f;
 		public bool orthographic;
-		public int cullingMask = -1;
-
-		public static Camera main
-		{
-			get
-			{
-				foreach (Object o in FindObjectsOfType(typeof(Camera)))
-					if (((Camera)o).enabled && ((Camera)o).tag == "MainCamera") return (Camera)o;
-				return null;
-			}
-		}
 
 		public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
@@ -37,17 +26,6 @@ namespace UnityEngine
 			float h = HalfHeight(position.z);
 			Vector3 p = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, position.z);
 			return transform.position + transform.rotation * p;
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
 		}
 	}
 }

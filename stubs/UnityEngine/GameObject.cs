@@ -113,10 +113,9 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
+		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			return Host.objects.Where(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
+			return Host.objects.FirstOrDefault(go => !go.destroyed && go.tag == tag && go.activeInHierarchy);
 		}
 	}
 }

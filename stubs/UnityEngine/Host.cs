@@ -1,4 +1,5 @@
-// Not Unity API: the host's part that Unity plays in a real build (scene building, the frame loop, prefabs, keys, clips), driven by tests and the example.
+// Stand-in for the Unity engine's host side (not Unity API): it builds scenes, runs the frame loop and holds prefabs, keys and clip
+// lengths, as the Unity player does in a real build; tests and the example drive it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,7 +27,7 @@ namespace UnityEngine
 		internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		internal static Dictionary<string, KeyValuePair<float, (float time, string function)[]>> clips = new Dictionary<string, KeyValuePair<float, (float, string)[]>>();
 		internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
-		internal static Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>(), upFrame = new Dictionary<KeyCode, int>();
+		internal static Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>();
 		internal static double now;
 		internal static int frame, suspend, depth;
 		internal static string loadedLevel = "", pendingLevel;
@@ -36,18 +37,15 @@ namespace UnityEngine
 
 		internal class Invocation { public MonoBehaviour owner; public string method; public double due; public float rate; public int frame; }
 
-		static partial void OnReset();
-
 		public static void Reset()
 		{
 			foreach (GameObject go in objects) { go.destroyed = true; foreach (Component c in go.comps) c.destroyed = true; }
 			objects.Clear(); pendingDestroys.Clear(); routines.Clear(); invokes.Clear(); asyncLoads.Clear();
-			scenes.Clear(); prefabs.Clear(); clips.Clear(); held.Clear(); downFrame.Clear(); upFrame.Clear();
+			scenes.Clear(); prefabs.Clear(); clips.Clear(); held.Clear(); downFrame.Clear();
 			OpenedUrls.Clear(); PlayedSounds.Clear(); errors.Clear(); Triggers.pairs.Clear();
 			QuitCalled = false; IsEditor = false; Platform = RuntimePlatform.WindowsPlayer;
-			now = 0; frame = 0; Time.deltaTime = 0f; suspend = 0; depth = 0; Time.timeScale = 1f;
+			now = 0; frame = 0; Time.deltaTime = 0f; suspend = 0; depth = 0;
 			loadedLevel = ""; pendingLevel = null;
-			OnReset();
 		}
 
 		public static void Build(Action build)
@@ -84,7 +82,7 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode k) { held.Add(k); downFrame[k] = frame + 1; }
-		public static void ReleaseKey(KeyCode k) { held.Remove(k); upFrame[k] = frame + 1; }
+		public static void ReleaseKey(KeyCode k) { held.Remove(k); }
 
 		public static void ApplicationPause(bool paused)
 		{
@@ -122,9 +120,8 @@ namespace UnityEngine
 			try
 			{
 				frame++;
-				double dt = FrameTime * Time.timeScale;
-				now += dt;
-				Time.deltaTime = (float)dt;
+				now += FrameTime;
+				Time.deltaTime = FrameTime;
 				List<MonoBehaviour> list = Behaviours();
 				foreach (MonoBehaviour mb in list)
 					if (mb.live && !mb.started) { mb.started = true; Message(mb, "Start", null); }

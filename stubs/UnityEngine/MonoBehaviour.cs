@@ -20,16 +20,11 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Host.StopRoutines(c => c.owner == this && c.method == methodName); }
 		public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(c => c.owner == this && c.routine == routine); }
 		public void StopCoroutine(Coroutine routine) { Host.StopRoutines(c => c == routine); }
-		public void StopAllCoroutines() { Host.StopRoutines(c => c.owner == this); }
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Host.invokes.Exists(i => i.owner == this); }
 		public bool IsInvoking(string methodName) { return Host.invokes.Exists(i => i.owner == this && i.method == methodName); }
-
-		public static void print(object message) { Console.WriteLine(message); }
 	}
 
 	public class YieldInstruction { }

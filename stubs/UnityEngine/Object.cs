@@ -28,11 +28,8 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public static Object Instantiate(Object original) { return Copier.Copy(original, null, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Copier.Copy(original, null, true, position, rotation); }
-		public static Object Instantiate(Object original, Transform parent) { return Copier.Copy(original, parent, false, Vector3.zero, Quaternion.identity); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
+		public static Object Instantiate(Object original) { return Copier.Copy(original, false, Vector3.zero, Quaternion.identity); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Copier.Copy(original, true, position, rotation); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t)
@@ -56,7 +53,7 @@ namespace UnityEngine
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-		public static Object[] FindObjectsOfType(Type type)
+		static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Host.objects.ToArray())
@@ -72,7 +69,7 @@ namespace UnityEngine
 	// Instantiate's deep copy: the object tree, its components and their fields, references inside the tree pointing at the copies.
 	static class Copier
 	{
-		public static Object Copy(Object original, Transform parent, bool place, Vector3 pos, Quaternion rot)
+		public static Object Copy(Object original, bool place, Vector3 pos, Quaternion rot)
 		{
 			GameObject src = original is Component ? ((Component)original).gameObject : original as GameObject;
 			if (src == null) throw new ArgumentException("Instantiate: not a GameObject or Component: " + original);
@@ -87,7 +84,6 @@ namespace UnityEngine
 					for (int i = 0; i < made[k].comps.Count; i++)
 						CopyFields(srcs[k].comps[i], made[k].comps[i], map);
 				copy.name = src.name + "(Clone)";
-				if (parent != null) copy.transform.SetParent(parent, false);
 				if (place) { copy.transform.position = pos; copy.transform.rotation = rot; }
 			}
 			finally { Host.suspend--; }

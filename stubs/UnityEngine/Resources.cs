@@ -56,7 +56,6 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 		public TextAsset(byte[] data) { this.data = data; }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
 	}
 }

@@ -5,16 +5,11 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Host.now; } }
 		public static float deltaTime { get; internal set; }
-		public static float fixedDeltaTime { get { return Host.FrameTime; } set { } }
-		public static float timeScale = 1f;
-		public static float realtimeSinceStartup { get { return (float)Host.now; } }
-		public static int frameCount { get { return Host.frame; } }
 	}
 
 	public static class Input
 	{
 		public static bool GetKey(KeyCode key) { return Host.held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { int f; return Host.downFrame.TryGetValue(key, out f) && f == Host.frame; }
-		public static bool GetKeyUp(KeyCode key) { int f; return Host.upFrame.TryGetValue(key, out f) && f == Host.frame; }
 	}
 }
