@@ -12,6 +12,7 @@ public class BasePosition : MonoBehaviour {
 	public MiddleBase middleBase;
 	public int bridgeCount = 10;
 
+	// A base reports its points while still sunk, so they are read when the next bridge is laid.
 	Transform spawnOdd;
 	Transform spawnOdd_temp;
 	Transform spawnEven;
@@ -27,6 +28,7 @@ public class BasePosition : MonoBehaviour {
 
 		SetBridge(GV.startDir, transform.position);
 
+		// CameraManager turns READY into START when its zoom ends.
 		GameManager.instance.mGameState = GameManager.GAMESTATE.READY;
 	}
 

@@ -1,32 +1,41 @@
 using UnityEngine;
 
 /// <summary>
-/// On each middle base. The squad reaching it lays the next bridge and walks faster; on the base
-/// that carries the dragon effect the dragon comes.
+/// On each middle base. The squad reaching it lays the next bridge and walks faster; once the
+/// whole squad stands on the base that carries the dragon effect, the dragon comes.
 /// </summary>
 public class MiddleCollider : MonoBehaviour {
 
 	bool bReach = false;
+	int warriorCount = 0;
 
 	public void reStart()
 	{
 		bReach = false;
+		warriorCount = 0;
 	}
 
 	void OnTriggerEnter(Collider other)
 	{
-		if(bReach || other.GetComponent<warriorCollider>() == null)
+		if(other.GetComponent<warriorCollider>() == null)
 			return;
 
-		bReach = true;
+		warriorCount++;
+		if(bReach)
+			return;
 
 		GameObject effect = GameManager.instance.dragonEffect;
 		if(effect.activeSelf && effect.transform.parent == transform)
 		{
+			if(warriorCount < GameManager.instance.remainW_Count)
+				return;
+
+			bReach = true;
 			GameManager.instance.OnReadyBoss();
 			return;
 		}
 
+		bReach = true;
 		GV.gDragonInit++;
 		GameManager.instance.increaseW_Speed();
 
@@ -35,5 +44,11 @@ public class MiddleCollider : MonoBehaviour {
 			GameManager.instance.nextLevelEven();
 		else
 			GameManager.instance.nextLevelOdd();
+	}
+
+	void OnTriggerExit(Collider other)
+	{
+		if(other.GetComponent<warriorCollider>() != null)
+			warriorCount--;
 	}
 }

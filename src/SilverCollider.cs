@@ -39,6 +39,11 @@ public class SilverCollider : MonoBehaviour {
 		Invoke("setHide", 1f);
 	}
 
+	void OnDisable()
+	{
+		CancelInvoke("setHide");
+	}
+
 	void setHide()
 	{
 		gameObject.SetActive(false);

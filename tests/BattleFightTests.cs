@@ -92,9 +92,7 @@ public class BattleFightTests : GameTest
 		Assert.Same(w, slot.GetChild(0));
 		Assert.True(w.gameObject.activeSelf);
 		Assert.True(slot.GetComponent<WarriorPos>().wPos);
-		string log = "";
-		Host.StepUntil(() => { log += gm.mGameState + ":" + gm.remainW_Count + ":" + (Object.FindObjectOfType<bossAniControl>() == null ? "nob" : Object.FindObjectOfType<bossAniControl>().transform.position.ToString()) + " "; return gm.mGameState == GameManager.GAMESTATE.START && !offer.activeSelf;}, 10f);
-		Assert.Equal("x", log);
+		Assert.True(Host.StepUntil(() => gm.mGameState == GameManager.GAMESTATE.START && !offer.activeSelf, 10f));
 		Assert.False(da.gameObject.activeInHierarchy);
 		Vector3 p = gm.warriors.transform.position;
 		gm.OnLeftClick();

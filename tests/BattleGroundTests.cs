@@ -74,21 +74,31 @@ public class BattleGroundTests : GameTest
 		Assert.InRange(gold, gm.QuestItem.Gold_Min, gm.QuestItem.Gold_Max);
 		Assert.Equal("+" + gold, gm.gameUI.mObjPoll[0].GetComponentInChildren<UILabel>().text);
 		GameObject ruby = gm.mGold2Obj.Find(o => o.transform.FindChild("Gain_Ruby").gameObject.activeSelf);
-		BattleScene.StepUntil(() => false, 1.1f);
+		BattleScene.StepUntil(() => false, 1.6f);
 		Assert.False(ruby.activeSelf);
+		Assert.False(gm.gameUI.mObjPoll[0].activeSelf);
 		Assert.True(ruby.GetComponent<SilverCollider>().getReadyStatus);
 
-		// the key on the first middle base; a used key is laid again under a warrior until it gives the slow
-		Assert.True(BattleScene.StepUntil(() => Host.PlayedSounds.Contains("Gain_Key"), 30f));
+		// the key on the first middle base; then, the squad paused, a used key is laid again under a
+		// warrior until one gives the slow
 		GameObject icon = gm.gameUI.ItemObj.transform.GetChild(0).gameObject;
 		float speed = 0f;
+		int hidden = 0;
 		Assert.True(BattleScene.StepUntil(() =>
+		{
+			if (Host.PlayedSounds.Contains("Gain_Key")) return true;
+			speed = gm.QuestItem.fSpeed_Warrior;
+			return false;
+		}, 30f));
+		gm.gameUI.GameExitButton();
+		Assert.True(Host.StepUntil(() =>
 		{
 			if (icon.activeSelf) return true;
 			speed = gm.QuestItem.fSpeed_Warrior;
 			GameObject key = gm.mGoldObj[0];
-			if (!key.activeSelf)
+			if (!key.activeSelf && hidden++ > 0)
 			{
+				hidden = 0;
 				key.transform.position = BattleScene.Warrior(0).position;
 				key.transform.FindChild("Gain_Key").gameObject.SetActive(false);
 				key.transform.FindChild("Body").gameObject.SetActive(true);
@@ -99,7 +109,8 @@ public class BattleGroundTests : GameTest
 		int slow = int.Parse(icon.transform.FindChild("Label").GetComponent<UILabel>().text.Trim('-', '%'));
 		Assert.InRange(slow, 10, 30);
 		Assert.Equal(speed - speed * 0.01f * slow, gm.QuestItem.fSpeed_Warrior, 4);
-		Assert.True(BattleScene.StepUntil(() => !icon.activeSelf, 6f));
+		Assert.Equal(Localization.Get("31402"), gm.gameUI.keyObj.GetComponentsInChildren<UILabel>(true)[0].text);
+		Assert.True(Host.StepUntil(() => !icon.activeSelf, 6f));
 		Assert.Equal(speed, gm.QuestItem.fSpeed_Warrior);
 	}
 
@@ -117,6 +128,8 @@ public class BattleGroundTests : GameTest
 		Assert.Equal(spawn.position, next.position);
 		Assert.True(next.FindChild(GV.gCubeSize.ToString("D2")).gameObject.activeSelf);
 		Assert.Equal(speed + gm.QuestItem.Speed_Warrior_Add * 0.001f, gm.QuestItem.fSpeed_Warrior, 4);
+		// at the new bridge's "Next" tile the old platform sinks and the base moves to the bridge's end
+		Assert.True(BattleScene.StepUntil(() => bp.middleBase.transform.position == next.position, 20f));
 
 		Assert.True(BattleScene.StepUntil(() => GV.bAni, 90f));
 		Assert.Equal(gm.QuestItem.MidPan_M1_Num, GV.gDragonInit - init);

@@ -212,7 +212,7 @@ public static class BattleScene
 		GameObject rig = N(w.transform, "CamTarget");
 		gm.cam = rig.AddComponent<camTargetMove>();
 		Camera cam = C<Camera>(rig.transform, "Main Camera");
-		cam.transform.localPosition = new Vector3(0f, 20f, 0f);
+		cam.transform.localPosition = new Vector3(0f, 30f, 0f);
 		cam.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
 		cam.gameObject.AddComponent<TweenFOV>();
 		N(null, "CameraManager").AddComponent<CameraManager>().arrayCamera = new Camera[] { cam };

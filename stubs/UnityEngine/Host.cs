@@ -46,6 +46,7 @@ namespace UnityEngine
 			QuitCalled = false; IsEditor = false; Platform = RuntimePlatform.WindowsPlayer;
 			now = 0; frame = 0; Time.deltaTime = 0f; suspend = 0; depth = 0;
 			loadedLevel = ""; pendingLevel = null;
+			Social.Reset();
 		}
 
 		public static void Build(Action build)
