@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// The leader's model: a warrior that also wears the mounted headpiece.

@@ -7,8 +7,8 @@ using System.Collections;
 /// </summary>
 public class warriorAniControl : MonoBehaviour {
 
-	protected Animation anim;
-	protected Transform weaponTr;
+	Animation anim;
+	Transform weaponTr;
 
 	Vector3 initPos;
 	Vector3 initRot;
@@ -32,7 +32,7 @@ public class warriorAniControl : MonoBehaviour {
 		LateUpdate();
 	}
 
-	protected void LateUpdate()
+	void LateUpdate()
 	{
 		if(weaponTr == null)
 			return;
@@ -41,13 +41,13 @@ public class warriorAniControl : MonoBehaviour {
 		weaponTr.rotation = transform.rotation;
 	}
 
-	protected void OnEnable()
+	void OnEnable()
 	{
 		if(weaponTr != null)
 			weaponTr.gameObject.SetActive(true);
 	}
 
-	protected void OnDisable()
+	void OnDisable()
 	{
 		if(weaponTr != null)
 			weaponTr.gameObject.SetActive(false);
@@ -89,7 +89,7 @@ public class warriorAniControl : MonoBehaviour {
 		StartCoroutine("shootArrow");
 	}
 
-	protected IEnumerator shootArrow()
+	IEnumerator shootArrow()
 	{
 		float length = anim["attack"].length;
 

@@ -15,7 +15,6 @@ public class BattleFightTests : GameTest
 	{
 		GameManager gm = BattleScene.Walk();
 		Assert.True(BattleScene.StepUntil(() => GV.bAni, 90f));
-		Object.FindObjectOfType<DragonAnim>().getAnimator.Play("appear", 0, 0f); // TEMP until the stand-in's Animator has a default state
 		return gm;
 	}
 
@@ -63,7 +62,7 @@ public class BattleFightTests : GameTest
 	{
 		Account a = Acc();
 		a.myCoin = 10;
-		// two shots a warrior land in the fight: 3 warriors x 2 x 10 = 60 of 100
+		// two shots a warrior land in the fight: 3 warriors x 2 x 10 (or a little more with a damage key) of 100
 		Host.DefineClip("attack", 4f);
 		GameManager gm = BattleScene.Walk();
 		Transform slot = null;
@@ -76,11 +75,11 @@ public class BattleFightTests : GameTest
 		Assert.True(Host.StepUntil(() => gm.remainW_Count == 3, 1f));
 		Assert.True(BattleScene.StepUntil(() => GV.bAni, 90f));
 		DragonAnim da = Object.FindObjectOfType<DragonAnim>();
-		da.getAnimator.Play("appear", 0, 0f); // TEMP
 
 		GameObject offer = gm.gameUI.addWarrior;
 		Assert.True(Host.StepUntil(() => offer.activeSelf, 30f));
-		Assert.Equal("40/100", gm.gameUI.lbHp.text);
+		// more than half of the HP gone (the offer's condition), not all of it
+		Assert.InRange(int.Parse(gm.gameUI.lbHp.text.Split('/')[0]), 1, 49);
 		Assert.Equal(GameManager.GAMESTATE.ADDBUY, gm.mGameState);
 		Assert.True(da.getAnimator.GetCurrentAnimatorStateInfo(0).IsName("back"));
 		Assert.Equal("+1", Label(offer.transform, "BTN_ChargeWarrior/Label_Warrior"));

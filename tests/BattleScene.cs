@@ -176,7 +176,7 @@ public static class BattleScene
 		Host.RegisterPrefab("prefab/Warrior/B_1000", boss);
 
 		GameObject dragon = new GameObject("D_3000");
-		C<Animator>(dragon.transform, "Model");
+		C<Animator>(dragon.transform, "Model").defaultState = "appear";
 		Host.RegisterPrefab("prefab/Dragon/D_3000", dragon);
 
 		// the scene

@@ -72,6 +72,8 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
+		// Not Unity API: the controller's entry state, which the Animator enters by itself (set by the prefab's builder).
+		public string defaultState;
 		[NonSerialized] AnimationState state;
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
@@ -89,6 +91,7 @@ namespace UnityEngine
 
 		internal void Advance(float dt)
 		{
+			if (state == null && defaultState != null) Play(defaultState, 0, 0f);
 			if (state == null) return;
 			AnimationState s = state;
 			s.speed = speed;
