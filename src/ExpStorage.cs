@@ -16,10 +16,6 @@ public static class ExpStorage
 
 	public static Item Get(int id)
 	{
-		if (table == null)
-			table = TableLoader.Load<Item>("Exp");
-		Item item;
-		table.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref table, "Exp", id);
 	}
 }

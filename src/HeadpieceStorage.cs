@@ -45,19 +45,11 @@ public static class HeadpieceStorage
 
 	public static Item Get(int id)
 	{
-		if (table == null)
-			table = TableLoader.Load<Item>("Headpiece");
-		Item item;
-		table.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref table, "Headpiece", id);
 	}
 
 	public static proItem proGet(int id)
 	{
-		if (proTable == null)
-			proTable = TableLoader.Load<proItem>("HeadpieceRef");
-		proItem item;
-		proTable.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref proTable, "HeadpieceRef", id);
 	}
 }

@@ -38,10 +38,6 @@ public static class QuestStorage
 
 	public static Item Get(int id)
 	{
-		if (table == null)
-			table = TableLoader.Load<Item>("Quest");
-		Item item;
-		table.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref table, "Quest", id);
 	}
 }

@@ -28,19 +28,11 @@ public static class ShopStorage
 
 	public static Item Get(int id)
 	{
-		if (table == null)
-			table = TableLoader.Load<Item>("Shop");
-		Item item;
-		table.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref table, "Shop", id);
 	}
 
 	public static MiddleItem mGet(int id)
 	{
-		if (mTable == null)
-			mTable = TableLoader.Load<MiddleItem>("MiddleItem");
-		MiddleItem item;
-		mTable.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref mTable, "MiddleItem", id);
 	}
 }

@@ -10,6 +10,18 @@ using System.Reflection;
 /// </summary>
 public static class TableLoader
 {
+	/// <summary>
+	/// The row of the id (null when absent); the table is read on the first call.
+	/// </summary>
+	public static T Find<T>(ref Dictionary<int, T> table, string name, int id) where T : class, new()
+	{
+		if (table == null)
+			table = Load<T>(name);
+		T row;
+		table.TryGetValue(id, out row);
+		return row;
+	}
+
 	public static Dictionary<int, T> Load<T>(string name) where T : new()
 	{
 		Dictionary<int, T> table = new Dictionary<int, T>();

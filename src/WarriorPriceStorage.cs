@@ -25,10 +25,6 @@ public static class WarriorPriceStorage
 
 	public static Item Get(int id)
 	{
-		if (table == null)
-			table = TableLoader.Load<Item>("WarriorPrice");
-		Item item;
-		table.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref table, "WarriorPrice", id);
 	}
 }

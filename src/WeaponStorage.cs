@@ -21,10 +21,6 @@ public static class WeaponStorage
 
 	public static Item Get(int id)
 	{
-		if (table == null)
-			table = TableLoader.Load<Item>("Weapon");
-		Item item;
-		table.TryGetValue(id, out item);
-		return item;
+		return TableLoader.Find(ref table, "Weapon", id);
 	}
 }
