@@ -60,12 +60,6 @@ public static class EncryptedPlayerPrefs
 		return Read(key) ?? defaultValue;
 	}
 
-	public static int GetInt(string key, int defaultValue = 0)
-	{
-		int v;
-		return int.TryParse(Read(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-	}
-
 	public static float GetFloat(string key, float defaultValue = 0f)
 	{
 		float v;

@@ -36,7 +36,7 @@ public class SpringPanel : MonoBehaviour
 // Lays its active children out in name order, one cell apart, when repositionNow is set.
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Horizontal }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;

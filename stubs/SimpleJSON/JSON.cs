@@ -1,4 +1,4 @@
-// Stand-in for the SimpleJSON library: JSON.Parse gives a JSONNode read by key or index, parsed by System.Text.Json.
+// Stand-in for the SimpleJSON library: JSON.Parse gives a JSONNode read by key, parsed by System.Text.Json.
 using System.Globalization;
 using System.Text.Json;
 
@@ -29,16 +29,6 @@ namespace SimpleJSON
 				JsonElement child;
 				if (element.HasValue && element.Value.ValueKind == JsonValueKind.Object && element.Value.TryGetProperty(aKey, out child))
 					return new JSONNode(child);
-				return new JSONNode(null);
-			}
-		}
-
-		public JSONNode this[int aIndex]
-		{
-			get
-			{
-				if (element.HasValue && element.Value.ValueKind == JsonValueKind.Array && aIndex >= 0 && aIndex < element.Value.GetArrayLength())
-					return new JSONNode(element.Value[aIndex]);
 				return new JSONNode(null);
 			}
 		}

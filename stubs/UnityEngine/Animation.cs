@@ -76,8 +76,6 @@ namespace UnityEngine
 		public string defaultState;
 		[NonSerialized] AnimationState state;
 
-		public void Play(string stateName) { Play(stateName, -1, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			state = new AnimationState(stateName) { fresh = true, playing = true };

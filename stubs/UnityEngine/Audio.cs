@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length = 1f;
 	}
 
 	public class AudioSource : Behaviour
@@ -12,7 +11,6 @@ namespace UnityEngine
 		public bool loop;
 		bool playing;
 
-		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; Record(clip); }
 		public void PlayOneShot(AudioClip clip) { Record(clip); }
 		public void Stop() { playing = false; }

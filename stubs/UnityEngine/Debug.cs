@@ -8,7 +8,6 @@ namespace UnityEngine
 		public static void Log(object message) { Console.WriteLine(Text(message)); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + Text(message)); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + Text(message)); }
-		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
 
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}

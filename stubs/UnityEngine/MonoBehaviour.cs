@@ -18,8 +18,6 @@ namespace UnityEngine
 			return routine == null ? null : Host.StartRoutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Host.StopRoutines(c => c.owner == this && c.method == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Host.StopRoutines(c => c.owner == this && c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Host.StopRoutines(c => c == routine); }
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, 0f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }

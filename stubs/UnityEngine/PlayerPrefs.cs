@@ -49,21 +49,7 @@ namespace UnityEngine
 			s.strings.Remove(key);
 		}
 
-		public static void SetInt(string key, int value) { Store s = Data; Remove(s, key); s.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Store s = Data; Remove(s, key); s.floats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Store s = Data; Remove(s, key); s.strings[key] = value ?? ""; Save(); }
-
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			int v;
-			return Data.ints.TryGetValue(key, out v) ? v : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float v;
-			return Data.floats.TryGetValue(key, out v) ? v : defaultValue;
-		}
 
 		public static string GetString(string key, string defaultValue = "")
 		{
@@ -76,10 +62,6 @@ namespace UnityEngine
 			Store s = Data;
 			return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
 		}
-
-		public static void DeleteKey(string key) { Remove(Data, key); Save(); }
-
-		public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
 
 		public static void Save()
 		{

@@ -19,7 +19,6 @@ namespace UnityEngine
 		AssetBundle bundle;
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -54,9 +53,6 @@ namespace UnityEngine
 			done = true;
 		}
 
-		public string url { get { return address; } }
-		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		public override bool keepWaiting { get { return !done; } }
 
 		// Null on success; the reason when the request failed.
