@@ -26,6 +26,13 @@ public class DragonAnim : MonoBehaviour {
 	void Update () {
 		GameManager gm = MonoSingleton<GameManager>.instance;
 
+		// After time bought during the fight the tap turns the squad back to the dragon, not onward.
+		if(bFight && gm.mGameState == GameManager.GAMESTATE.MOVE)
+		{
+			gm.mGameState = GameManager.GAMESTATE.DRAGONFIGHT;
+			gm.warriorAttackAnimation();
+		}
+
 		if(bFight && gm.mGameState == GameManager.GAMESTATE.DRAGONFIGHT)
 		{
 			leftTime -= Time.deltaTime;

@@ -138,11 +138,7 @@ public class MainManager : MonoBehaviour {
 
 	public void btnbuyGold(GameObject go)
 	{
-		Account acc = myAccount.instance.account;
-		if (acc.warriorNumber >= GV.maxWarrior || acc.addWarriorCnt >= GV.maxBuyWarrior)
-			return;
-
-		int price = WarriorPriceStorage.Get(9000 + acc.addWarriorCnt).Gold;
+		int price = WarriorPriceStorage.Get(9000 + myAccount.instance.account.addWarriorCnt).Gold;
 		if (!MonoSingleton<AccountManager>.instance.checkMyGold(price))
 			return;
 

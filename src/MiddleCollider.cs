@@ -24,8 +24,8 @@ public class MiddleCollider : MonoBehaviour {
 		if(bReach)
 			return;
 
-		GameObject effect = GameManager.instance.dragonEffect;
-		if(effect.activeSelf && effect.transform.parent == transform)
+		// the base that rose with gDragonInit at gBaseCount carries the dragon effect (MiddleBase.MakeGoldPosition)
+		if(GV.gDragonInit == GV.gBaseCount)
 		{
 			if(warriorCount < GameManager.instance.remainW_Count)
 				return;

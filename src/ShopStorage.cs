@@ -10,7 +10,6 @@ public static class ShopStorage
 		public int ID;
 		public string Product_ID;
 		public int Recharge_no;
-		public float Price;
 	}
 
 	// key items on the middle bases; Time in 1/100 seconds

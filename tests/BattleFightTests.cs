@@ -151,6 +151,26 @@ public class BattleFightTests : GameTest
 	}
 
 	[Fact]
+	public void Timer_AtZeroDuringTheFight_BoughtTimeResumesTheFightNotTheWalk()
+	{
+		Acc().myCoin = 100;
+		GameManager gm = ToDragon();
+		Animator dragon = Object.FindObjectOfType<DragonAnim>().getAnimator;
+		Assert.True(Host.StepUntil(() => dragon.GetCurrentAnimatorStateInfo(0).IsName("fly_fire"), 5f));
+		Vector3 p = gm.warriors.transform.position;
+		gm.gameUI.DragonTime = 0.5f;
+		Assert.True(Host.StepUntil(() => gm.gameUI.addTime.activeSelf, 3f));
+		gm.gameUI.addTime_1();
+		Assert.True(Host.StepUntil(() => gm.mGameState == GameManager.GAMESTATE.START, 3f));
+		gm.OnLeftClick();
+		Host.Step();
+		Assert.Equal(GameManager.GAMESTATE.DRAGONFIGHT, gm.mGameState);
+		Assert.True(Host.StepUntil(() => gm.mGameState != GameManager.GAMESTATE.DRAGONFIGHT, 20f));
+		Assert.NotEqual(GameManager.GAMESTATE.MOVE, gm.mGameState);
+		Assert.Equal(p, gm.warriors.transform.position);
+	}
+
+	[Fact]
 	public void Results_ReplayNextLobby_LoadTheLoadingSceneWithGLoading()
 	{
 		Account a = Acc();

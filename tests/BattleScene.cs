@@ -138,7 +138,7 @@ public static class BattleScene
 		return b.AddComponent<T>();
 	}
 
-	static void Build()
+	public static void Build()
 	{
 		GameObject ruby = Pickup("Ruby", "Gain_Ruby"), key = Pickup("Key", "Gain_Key");
 		Host.RegisterPrefab(Ruby, ruby);

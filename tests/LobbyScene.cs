@@ -85,6 +85,10 @@ public class LobbyScene
 		C<UIButton>(slot, "BTN_Mount");
 		N(slot, "BTN_Mount_Complete");
 		Stars(slot);
+		// a tap on the slot shows its mount and sell buttons
+		EventDelegate show = new EventDelegate(slot.AddComponent<headItem>(), "setBTN");
+		show.parameters[0] = new EventDelegate.Parameter(true);
+		slot.AddComponent<UIButton>().onClick.Add(show);
 		Prefab("test/HeadSlot", slot);
 
 		GameObject scroll = new GameObject("HeadScroll");

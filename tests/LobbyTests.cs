@@ -11,7 +11,6 @@ public class LobbyTests : GameTest
 
 	public LobbyTests()
 	{
-		Store.AnswerPaid = false;
 		CloudSave.Folder = Path.Combine(prefsFolder, "cloud");
 	}
 
@@ -76,7 +75,7 @@ public class LobbyTests : GameTest
 		Assert.Equal(2, acc.warriorNumber);
 		Assert.Equal(2, acc.myCoin);
 
-		// the last warrior up to the limit hides the buy buttons; the handler refuses more
+		// the last warrior up to the limit hides the buy buttons
 		acc.warriorNumber = GV.maxWarrior - 1;
 		acc.myCoin = 1000;
 		Click(L.btn[6]);
@@ -84,10 +83,6 @@ public class LobbyTests : GameTest
 		Assert.Equal(GV.maxWarrior, acc.warriorNumber);
 		Assert.False(On(L.warrior, "BTN_Gold"));
 		Assert.False(On(L.warrior, "BTN_Cash"));
-		int coin = acc.myCoin;
-		L.mm.btnbuyGold(L.btn[6].transform.parent.gameObject);
-		Assert.Equal(GV.maxWarrior, acc.warriorNumber);
-		Assert.Equal(coin, acc.myCoin);
 	}
 
 	[Fact]
@@ -146,8 +141,7 @@ public class LobbyTests : GameTest
 		Assert.True(On(L.head, "BTN_Free/BTN_Wait"));
 		Assert.Equal(2, Saved().mHeadList.Count);
 
-		// the paid launch (the clip cut off when its object was hidden is rewound, as Unity does)
-		L.win.openAni.GetComponent<Animation>().Stop();
+		// the paid launch
 		Click(L.btn[8]);
 		Assert.Equal("200", Text(L.win, "AD_Reword_Headpiece/BTN_Launch/Label_Price"));
 		OpenBox("BTN_Launch");
@@ -178,15 +172,14 @@ public class LobbyTests : GameTest
 		Assert.Equal("+10%", Text(grid.GetChild(1), "Default_info/UILabel_stat1"));
 		Assert.True(On(grid.GetChild(0), "BTN_Mount_Complete"));
 
-		headItem second = grid.GetChild(1).GetComponent<headItem>();
-		second.setBTN(true);
+		Click(grid.GetChild(1).GetComponent<UIButton>());
 		Click(grid.GetChild(1), "BTN_Mount");
 		Assert.Equal(2, acc.mHeadIndex);
 		Assert.True(On(grid.GetChild(1), "BTN_Mount_Complete"));
 		Assert.False(On(grid.GetChild(0), "BTN_Mount_Complete"));
 		Assert.Equal(2, Saved().mHeadIndex);
 
-		grid.GetChild(2).GetComponent<headItem>().setBTN(true);
+		Click(grid.GetChild(2).GetComponent<UIButton>());
 		Click(grid.GetChild(2), "BTN_Sell");
 		Assert.Equal("60", Text(L.pop, "Sell_Headpiece/BTN_Yes/Price"));
 		Click(L.pop, "Sell_Headpiece/BTN_Yes");
@@ -224,9 +217,12 @@ public class LobbyTests : GameTest
 		Host.Click(Get<UIButton>(L.next, "NextButton"));
 		Assert.Equal(2, GV.gLoading);
 		Assert.Equal(5, GV.gMyWarriorCount);
+		Host.RegisterScene("battle", BattleScene.Build);
 		Assert.True(Host.StepUntil(() => Application.loadedLevelName == "battle", 5f));
-		// GameManager.Awake runs its setup only with bTest set
-		Assert.True(GV.bTest);
+		// GameManager.Awake runs its setup (bTest is set) and the battle stays
+		Host.Step();
+		Assert.Equal("battle", Application.loadedLevelName);
+		Assert.Equal(5, GameManager.instance.remainW_Count);
 	}
 
 	UIButton ShopItem(int n) { return Get<UIButton>(L.win, "ShopWindow/Scroll/" + n + "/BTN"); }

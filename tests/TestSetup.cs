@@ -20,6 +20,8 @@ public abstract class GameTest : IDisposable
 		myAccount.instance = null;
 		GV.gInfo = null;
 		Localization.language = "ENG";
+		Store.AnswerPaid = false;
+		AdService.BannerShown = false;
 	}
 
 	public virtual void Dispose()

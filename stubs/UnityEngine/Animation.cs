@@ -71,7 +71,6 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		// Not Unity API: the controller's entry state, which the Animator enters by itself (set by the prefab's builder).
 		public string defaultState;
 		[NonSerialized] AnimationState state;
@@ -92,7 +91,6 @@ namespace UnityEngine
 			if (state == null && defaultState != null) Play(defaultState, 0, 0f);
 			if (state == null) return;
 			AnimationState s = state;
-			s.speed = speed;
 			foreach (string f in s.Advance(dt, false))
 				if (state == s) gameObject.SendMessage(f, SendMessageOptions.DontRequireReceiver);
 		}

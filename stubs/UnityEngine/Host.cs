@@ -261,6 +261,8 @@ namespace UnityEngine
 			bool act = root.activeInHierarchy;
 			foreach (Component c in root.comps.ToArray())
 			{
+				// a clip cut off by its object's deactivation is stopped and rewound
+				if (!act && c is Animation) ((Animation)c).Stop();
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.destroyed || (only != null && only != c)) continue;
 				if (act && !mb.awoken) { mb.awoken = true; Message(mb, "Awake", null); }

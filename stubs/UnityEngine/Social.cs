@@ -8,29 +8,22 @@ namespace UnityEngine
 	{
 		public class LocalUser
 		{
-			public bool authenticated { get; internal set; }
-
 			public void Authenticate(Action<bool> callback)
 			{
-				authenticated = SignInAnswer;
 				if (callback != null)
-					callback(authenticated);
+					callback(true);
 			}
 		}
 
-		// Not Unity API: what the next sign-in answers (a test may set false to play a refused sign-in), and the scores reported.
-		public static bool SignInAnswer = true;
-
 		public static readonly LocalUser localUser = new LocalUser();
 
+		// Not Unity API: the scores reported.
 		public static readonly List<(string board, long score)> ReportedScores = new List<(string board, long score)>();
 
-		// Not Unity API: for Host.Reset, signed out, no scores, sign-in answering yes.
+		// Not Unity API: for Host.Reset, no scores.
 		internal static void Reset()
 		{
-			localUser.authenticated = false;
 			ReportedScores.Clear();
-			SignInAnswer = true;
 		}
 
 		public static void ReportScore(long score, string board, Action<bool> callback)
