@@ -323,10 +323,14 @@ public class LobbyTests : GameTest
 	public void Job10_Settings()
 	{
 		Open();
+		Host.Step();
+		Transform name = Find(L.head.scrollView.transform, "Grid/00/Default_info/UILabel_name");
 		Click(L.btn[12]);
 		Assert.Equal("ENG", Localization.language);
+		Assert.Equal("Headband", name.GetComponent<UILabel>().text);
 		Click(L.btn[12]);
 		Assert.Equal("KOR", Localization.language);
+		Assert.Equal("머리띠", name.GetComponent<UILabel>().text);
 		Assert.Equal("Nflag_korea", Get<UISprite>(L.setting, "BTN_Language/icon_nation").spriteName);
 		Assert.Equal("KOR", EncryptedPlayerPrefs.GetString("gCountry"));
 
