@@ -9,11 +9,10 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		bool playing;
 
-		public void Play() { playing = clip != null; Record(clip); }
+		public void Play() { Record(clip); }
 		public void PlayOneShot(AudioClip clip) { Record(clip); }
-		public void Stop() { playing = false; }
+		public void Stop() { }
 
 		void Record(AudioClip c)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs: ints, floats and strings kept in playerprefs.json in Host.PlayerPrefsFolder.
+// Stand-in for the Unity engine's PlayerPrefs: strings (all that EncryptedPlayerPrefs stores) kept in playerprefs.json in Host.PlayerPrefsFolder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,8 +10,6 @@ namespace UnityEngine
 	{
 		class Store
 		{
-			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 
@@ -42,14 +40,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Remove(Store s, string key)
-		{
-			s.ints.Remove(key);
-			s.floats.Remove(key);
-			s.strings.Remove(key);
-		}
-
-		public static void SetString(string key, string value) { Store s = Data; Remove(s, key); s.strings[key] = value ?? ""; Save(); }
+		public static void SetString(string key, string value) { Data.strings[key] = value ?? ""; Save(); }
 
 		public static string GetString(string key, string defaultValue = "")
 		{
@@ -59,8 +50,7 @@ namespace UnityEngine
 
 		public static bool HasKey(string key)
 		{
-			Store s = Data;
-			return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
+			return Data.strings.ContainsKey(key);
 		}
 
 		public static void Save()
