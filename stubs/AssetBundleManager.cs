@@ -24,7 +24,7 @@ public static class AssetBundleManager
 		using (WWW www = new WWW(url)) {
 			yield return www;
 			if (www.error != null) {
-				Debug.LogError("WWW download had an error: " + www.error);
+				Debug.LogError("Bundle " + url + " not fetched: " + www.error);
 				yield break;
 			}
 			AssetBundle ab = www.assetBundle;

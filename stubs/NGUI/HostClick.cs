@@ -9,18 +9,7 @@ namespace UnityEngine
 			if (b == null || !b.isActiveAndEnabled)
 				return;
 			// Run as a frame's call: a level loaded by a handler loads when it is done, as at the end of a frame.
-			Run(() => {
-				UIButton prev = UIButton.current;
-				UIButton.current = b;
-				try
-				{
-					EventDelegate.Execute(b.onClick);
-				}
-				finally
-				{
-					UIButton.current = prev;
-				}
-			});
+			Run(() => EventDelegate.Execute(b.onClick));
 		}
 	}
 }

@@ -4,6 +4,5 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	public static UIButton current;
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 }

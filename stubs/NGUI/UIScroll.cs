@@ -36,11 +36,7 @@ public class SpringPanel : MonoBehaviour
 // Lays its active children out in name order, one cell apart, when repositionNow is set.
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow = false;
 
 	void Update()
@@ -59,7 +55,7 @@ public class UIGrid : MonoBehaviour
 		for (int i = 0; i < list.Count; i++)
 		{
 			Vector3 p = list[i].localPosition;
-			list[i].localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * i, 0f, p.z) : new Vector3(0f, -cellHeight * i, p.z);
+			list[i].localPosition = new Vector3(cellWidth * i, 0f, p.z);
 		}
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
+	public enum Method { Linear, EaseIn, EaseInOut }
 
 	public Method method = Method.Linear;
 	public float delay = 0f;
@@ -80,8 +80,6 @@ public abstract class UITweener : MonoBehaviour
 		{
 		case Method.EaseIn:
 			return t * t;
-		case Method.EaseOut:
-			return 1f - (1f - t) * (1f - t);
 		case Method.EaseInOut:
 			return t * t * (3f - 2f * t);
 		}

@@ -101,6 +101,6 @@ namespace UnityEngine
 		readonly string name;
 		public readonly float normalizedTime, length;
 		internal AnimatorStateInfo(string name, float normalizedTime, float length) { this.name = name; this.normalizedTime = normalizedTime; this.length = length; }
-		public bool IsName(string name) { return name == this.name || name == "Base Layer." + this.name; }
+		public bool IsName(string name) { return name == this.name; }
 	}
 }

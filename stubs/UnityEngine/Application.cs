@@ -22,7 +22,5 @@ namespace UnityEngine
 		internal string level;
 		internal int frame;
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
 	}
 }

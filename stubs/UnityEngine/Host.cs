@@ -158,10 +158,9 @@ namespace UnityEngine
 					}
 				objects.RemoveAll(go => go.destroyed);
 				foreach (AsyncOperation op in asyncLoads.ToArray())
-					if (frame >= op.frame && op.allowSceneActivation)
+					if (frame >= op.frame)
 					{
 						asyncLoads.Remove(op);
-						op.progress = 1f;
 						op.isDone = true;
 						pendingLevel = op.level;
 					}
@@ -354,7 +353,7 @@ namespace UnityEngine
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
 			{
-				Console.Error.WriteLine("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				Console.Error.WriteLine("No coroutine on " + owner.name + ": its object is switched off");
 				return null;
 			}
 			Coroutine c = new Coroutine { owner = owner, routine = routine, method = method };
