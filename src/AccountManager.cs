@@ -42,6 +42,8 @@ public class AccountManager : MonoSingleton<AccountManager> {
 		GV.maxTempWarrior = MAX_TEMP_WARRIOR;
 
 		_audio.setOptSound (account.opt.isSound);
+		EncryptedPlayerPrefs.SetFloat ("mSound", account.opt.isSound ? 1f : 0f);
+		QualitySettings.SetQualityLevel (account.opt.isHighQuality ? 5 : 0);
 	}
 
 	public Account.HeadPeace getMyHead(int index)
@@ -150,6 +152,7 @@ public class AccountManager : MonoSingleton<AccountManager> {
 	{
 		MainManager main = GameObject.Find ("MainManager").GetComponent<MainManager> ();
 		main.popMenu.OnShopCashDefaultPopup (ok, delegate(bool b) {
+			main.popMenu.gameObject.SetActive (false);
 			if (ok && b) {
 				int shopID = int.Parse (GV.productId);
 				if (shopID == 3004) {

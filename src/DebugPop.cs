@@ -31,7 +31,7 @@ public class DebugPop : MonoBehaviour {
 
 		if (int.TryParse (lbs [0].text, out value)) {
 		
-			if(value >= 0 && value <= 150){
+			if(value >= 0 && value <= 149){
 				// Stored with an offset: 5 becomes 10005.
 				myAccount.instance.account.questId = value + 10000;
 			}

@@ -24,6 +24,7 @@ public class MainManager : MonoBehaviour {
 	public int likeRuby = 100;
 
 	void Start () {
+		MonoSingleton<AccountManager>.instance.setInit();
 		// the battle scene runs its setup only when the lobby came first
 		GV.bTest = true;
 
@@ -31,6 +32,7 @@ public class MainManager : MonoBehaviour {
 		myInfo.TestLV(GV.addExp);
 
 		subWeapon.setInit();
+		subWarrior.CheckHeadWithWarrior();
 		subHead.setInit();
 		subNext.setInit();
 		subMain.setInit();
@@ -252,6 +254,7 @@ public class MainManager : MonoBehaviour {
 	void setGraphic(GameObject go, bool high)
 	{
 		myAccount.instance.account.opt.isHighQuality = high;
+		QualitySettings.SetQualityLevel(high ? 5 : 0);
 		go.transform.FindChild("High").gameObject.SetActive(high);
 		go.transform.FindChild("Low").gameObject.SetActive(!high);
 		saveData();

@@ -50,6 +50,10 @@ public class SubSettingControl : MonoBehaviour {
             soundBtn.FindChild("Sound_Off").gameObject.SetActive(false);
         }
 
+        Transform graphicBtn = transform.FindChild("BTN_Graphic");
+        graphicBtn.FindChild("High").gameObject.SetActive(myAccount.instance.account.opt.isHighQuality);
+        graphicBtn.FindChild("Low").gameObject.SetActive(!myAccount.instance.account.opt.isHighQuality);
+
         refreshLocal();
 
         transform.FindChild("Label_ID").GetComponent<UILabel>().text = myAccount.instance.account.opt.userID;

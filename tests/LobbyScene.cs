@@ -69,9 +69,6 @@ public class LobbyScene
 
 	public static LobbyScene Build()
 	{
-		// the loading scene has made the account before the lobby opens
-		MonoSingleton<AccountManager>.instance.setInit();
-
 		GameObject bar = new GameObject("LoadingBar");
 		C<UISprite>(bar, "icon");
 		Prefab("prefab/etc/LoadingBar", bar);

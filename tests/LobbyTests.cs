@@ -57,6 +57,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("12", L.info.lbLabes[1].text);
 		Assert.Equal("LV.1", L.info.lbLabes[2].text);
 		Assert.Equal("10", Text(L.warrior, "BTN_Gold/BTN_Add/Label"));
+		Assert.Equal("0", Text(L.warrior, "Info/CH_2/Label"));
 
 		Click(L.btn[6]);
 		Assert.Equal("10", Text(L.pop, "Buy_Warrior/BTN_Yes/Price"));
@@ -229,7 +230,6 @@ public class LobbyTests : GameTest
 
 	void Buy(int n)
 	{
-		L.pop.gameObject.SetActive(false);
 		Host.Click(ShopItem(n));
 		Assert.True(GV.bNet);
 		Host.Step(2);
@@ -254,6 +254,7 @@ public class LobbyTests : GameTest
 		Assert.Equal("31041", PopupKey());
 		Assert.Equal("Purchase failed.", Text(L.pop, "Default_Popup/BG_Group/Label_text"));
 		Click(L.popBtn[2]);
+		Assert.False(L.pop.gameObject.activeSelf);
 		Assert.False(GV.bNet);
 		Assert.Equal(7, acc.myCoin);
 		Assert.True(On(L.win, "ShopWindow"));
@@ -267,6 +268,7 @@ public class LobbyTests : GameTest
 		Buy(2);
 		Assert.Equal("31040", PopupKey());
 		Click(L.popBtn[2]);
+		Assert.False(L.pop.gameObject.activeSelf);
 		Assert.Equal(557, acc.myCoin);
 		Assert.Equal("557", L.info.lbLabes[1].text);
 		Assert.False(GV.bNet);
@@ -334,16 +336,20 @@ public class LobbyTests : GameTest
 		Assert.Equal("Nflag_korea", Get<UISprite>(L.setting, "BTN_Language/icon_nation").spriteName);
 		Assert.Equal("KOR", EncryptedPlayerPrefs.GetString("gCountry"));
 
-		Click(L.btn[15]);
-		Assert.Equal(1f, EncryptedPlayerPrefs.GetFloat("mSound"));
+		// a new account's sound is on, and the switch shows it
+		Assert.True(On(L.setting, "BTN_Sound/Sound_On"));
+		Assert.False(On(L.setting, "BTN_Sound/Sound_Off"));
 		Click(L.btn[16]);
 		Assert.Equal(0f, EncryptedPlayerPrefs.GetFloat("mSound"));
 		Assert.False(acc.opt.isSound);
 		Assert.True(On(L.setting, "BTN_Sound/Sound_Off"));
 		Assert.False(On(L.setting, "BTN_Sound/Sound_On"));
+		Click(L.btn[15]);
+		Assert.Equal(1f, EncryptedPlayerPrefs.GetFloat("mSound"));
 
 		Click(L.btn[14]);
 		Assert.True(acc.opt.isHighQuality);
+		Assert.Equal(5, QualitySettings.GetQualityLevel());
 		Assert.True(On(L.setting, "BTN_Graphic/High"));
 		Assert.True(Saved().opt.isHighQuality);
 
@@ -355,6 +361,14 @@ public class LobbyTests : GameTest
 		acc.lastSaveTime = t.Ticks;
 		L.mm.SendMessage("OnSaveTimeChange");
 		Assert.Equal(t.ToString("MM/dd/yyyy HH:mm:ss"), Text(L.setting, "BTN_Save/Label_Time"));
+
+		// the next start: the saved graphics choice is in force and shown
+		Host.Reset();
+		myAccount.instance = null;
+		Open();
+		Assert.Equal(5, QualitySettings.GetQualityLevel());
+		Assert.True(On(L.setting, "BTN_Graphic/High"));
+		Assert.False(On(L.setting, "BTN_Graphic/Low"));
 	}
 
 	[Fact]
@@ -415,17 +429,27 @@ public class LobbyTests : GameTest
 	{
 		Open();
 		L.debug.OnSetInit();
-		L.debug.lbs[0].text = "5";
+		L.debug.lbs[0].text = "24";
 		L.debug.lbs[1].text = "12";
 		L.debug.lbs[2].text = "777";
 		L.debug.lbs[3].text = "0~25";
 		Click(L.debug, "BTN_Yes");
 		Account saved = Saved();
-		Assert.Equal(10005, saved.questId);
+		Assert.Equal(10024, saved.questId);
 		Assert.Equal(8012, saved.weaponID);
 		Assert.Equal(777, saved.myCoin);
 		Assert.Equal(1, saved.warriorNumber);
 		Assert.Equal(1, GV.gLoading);
 		Assert.Equal("loading", Application.loadedLevelName);
+
+		// the lobby opened again (loading passes gLoading 1 straight to "main") shows the new quest's ad reward
+		L = LobbyScene.Build();
+		Assert.Equal("7", Text(L.ad, "Info_AD/Label_Price"));
+
+		// quest 150 has no row: the quest stays
+		L.debug.OnSetInit();
+		L.debug.lbs[0].text = "150";
+		Click(L.debug, "BTN_Yes");
+		Assert.Equal(10024, Saved().questId);
 	}
 }

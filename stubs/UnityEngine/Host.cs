@@ -47,6 +47,7 @@ namespace UnityEngine
 			now = 0; frame = 0; Time.deltaTime = 0f; suspend = 0; depth = 0;
 			loadedLevel = ""; pendingLevel = null;
 			Social.Reset();
+			QualitySettings.level = 0;
 		}
 
 		public static void Build(Action build)
