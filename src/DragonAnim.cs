@@ -25,6 +25,8 @@ public class DragonAnim : MonoBehaviour {
 
 	void Update () {
 		GameManager gm = MonoSingleton<GameManager>.instance;
+		if(gm.mGameState == GameManager.GAMESTATE.PAUSE)
+			return;
 
 		// After time bought during the fight the tap turns the squad back to the dragon, not onward.
 		if(bFight && gm.mGameState == GameManager.GAMESTATE.MOVE)

@@ -1472,6 +1472,9 @@ public class GameManager : MonoSingleton<GameManager> {
 
     void poisonStart()
     {
+        if (mGameState == GAMESTATE.PAUSE)
+            return;
+
         // Poison runs at most 10 ticks, one per second, after a one second delay.
         if (poisonCount >= 10)
         {
@@ -1569,7 +1572,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
     public void questRuby()
     {
-        
+        gameUI.myInfo.lbLabes[1].text = string.Format("{0}", GV.gGameGold);
     }
 
     public Transform setMiddleBaseTr

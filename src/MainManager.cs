@@ -68,6 +68,7 @@ public class MainManager : MonoBehaviour {
 
 	public void OnNextQuest()
 	{
+		GV.gGameMode = 1;
 		if (Application.isEditor)
 			GV.gMyWarriorCount = myAccount.instance.account.warriorNumber;
 		else
@@ -75,6 +76,12 @@ public class MainManager : MonoBehaviour {
 		GV.gGameGold = 0;
 		GV.gLoading = 2;
 		Application.LoadLevel("loading");
+	}
+
+	public void OnUnLimitGame()
+	{
+		OnNextQuest();
+		GV.gGameMode = 2;
 	}
 
 	public void btnLike()

@@ -108,6 +108,10 @@ public class warriorAniControl : MonoBehaviour {
 
 			yield return new WaitForSeconds(length);
 
+			// A shot ending in the pause lands on resume.
+			while(MonoSingleton<GameManager>.instance.mGameState == GameManager.GAMESTATE.PAUSE)
+				yield return null;
+
 			if(!bAttack)
 				yield break;
 

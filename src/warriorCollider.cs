@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// On each warrior. A warrior that steps off every tile and base falls out of its slot; the
-/// leader's fall ends the run.
+/// On each warrior. A warrior that steps off every tile and base, with no balloons up, falls out of
+/// its slot; the leader's fall ends the run.
 /// </summary>
 public class warriorCollider : MonoBehaviour {
 
@@ -23,7 +23,7 @@ public class warriorCollider : MonoBehaviour {
 
 	bool isGround(Collider other)
 	{
-		return other.GetComponent<cubeCollider>() != null || other.GetComponent<MiddleCollider>() != null;
+		return other.GetComponent<cubeCollider>() != null || other.GetComponent<MiddleCollider>() != null || other.gameObject == GameManager.instance.ballonObj;
 	}
 
 	void OnTriggerEnter(Collider other)

@@ -190,8 +190,9 @@ public class BattleFightTests : GameTest
 	}
 
 	[Fact]
-	public void Pause_BackKeyPausesAndResumes_AppPauseResumesAtStart_Exit()
+	public void Pause_BackKeyPausesAndResumes_AppPauseResumesAtStart_FightStandsStill_Exit()
 	{
+		Acc().mHeadList[0].posion = 15;
 		GameManager gm = BattleScene.Walk();
 		BattleScene.StepUntil(() => false, 0.5f);
 		Back();
@@ -215,15 +216,30 @@ public class BattleFightTests : GameTest
 		Host.ApplicationPause(false);
 		Assert.Equal(GameManager.GAMESTATE.START, gm.mGameState);
 
+		// paused in the fight: no hits, no poison, no new attack; resumed, the fight goes on
+		gm.OnLeftClick();
+		Assert.True(BattleScene.StepUntil(() => GV.bAni, 90f));
+		string hp = gm.gameUI.lbHp.text;
+		Assert.True(Host.StepUntil(() => gm.gameUI.lbHp.text != hp, 5f));
+		Back();
+		hp = gm.gameUI.lbHp.text;
+		Animator dragon = Object.FindObjectOfType<DragonAnim>().getAnimator;
+		Host.StepSeconds(3f);
+		Assert.Equal(hp, gm.gameUI.lbHp.text);
+		Assert.True(dragon.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f);
+		Back();
+		Assert.True(Host.StepUntil(() => gm.gameUI.lbHp.text != hp, 3f));
+		Assert.Equal(GameManager.GAMESTATE.DRAGONFIGHT, gm.mGameState);
+
 		gm.gameUI.OnExit();
 		Assert.Equal("loading", Application.loadedLevelName);
 		Assert.Equal(1, GV.gLoading);
 	}
 
 	[Fact]
-	public void Endless_NoTimerNoHpBar_FailureReportsDistance()
+	public void Endless_FromTheLobby_NoTimerNoHpBar_FailureReportsDistance_QuestAfterIsAQuest()
 	{
-		GV.gGameMode = 2;
+		Host.Click(LobbyScene.Build().next.transform.FindChild("UnLimitButton").GetComponent<UIButton>());
 		GameManager gm = BattleScene.Walk();
 		Assert.Equal("", gm.gameUI.lbTime.text);
 		Assert.False(gm.gameUI.lbSlider.gameObject.activeSelf);
@@ -231,5 +247,9 @@ public class BattleFightTests : GameTest
 		Assert.True(Host.StepUntil(() => fail.gameObject.activeInHierarchy, 30f));
 		Vector3 c = gm.warriors.transform.localPosition;
 		Assert.Contains(("leaderboard_distance", (long)((int)c.x + (int)c.z)), Social.ReportedScores);
+
+		gm.gameUI.menuObj.GetComponent<battleMenu>().OnLobby();
+		Host.Click(LobbyScene.Build().next.transform.FindChild("NextButton").GetComponent<UIButton>());
+		Assert.Equal(1, GV.gGameMode);
 	}
 }

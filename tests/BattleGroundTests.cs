@@ -4,6 +4,23 @@ using Xunit;
 // Jobs 14-17: the battle ground, from the battle scene's load and the player's taps.
 public class BattleGroundTests : GameTest
 {
+	int hidden;
+
+	// lays the used key again under a warrior, a frame after it hid
+	bool Relay(GameManager gm)
+	{
+		GameObject key = gm.mGoldObj[0];
+		if (!key.activeSelf && hidden++ > 0)
+		{
+			hidden = 0;
+			key.transform.position = BattleScene.Warrior(0).position;
+			key.transform.FindChild("Gain_Key").gameObject.SetActive(false);
+			key.transform.FindChild("Body").gameObject.SetActive(true);
+			key.SetActive(true);
+		}
+		return false;
+	}
+
 	static Transform FirstBase(BasePosition bp)
 	{
 		foreach (Transform t in bp.middleBase.transform) if (t.gameObject.activeSelf) return t;
@@ -11,7 +28,7 @@ public class BattleGroundTests : GameTest
 	}
 
 	[Fact]
-	public void Start_ReadyThenStart_TilesRiseInTurn_TapStartsSquadAndTimer()
+	public void Start_ReadyThenStart_TilesRiseInTurn_TapStartsSquadAndTimer_WrongFirstTurnFallsOffStartPlatform()
 	{
 		GameManager gm = BattleScene.Load();
 		Assert.Equal(GameManager.GAMESTATE.IDLE, gm.mGameState);
@@ -45,6 +62,10 @@ public class BattleGroundTests : GameTest
 		Host.StepSeconds(1f);
 		Assert.Equal(gm.QuestItem.fSpeed_Warrior, (gm.warriors.transform.position - p).magnitude, 1);
 		Assert.NotEqual(time, gm.gameUI.lbTime.text);
+
+		// a wrong first turn walks the squad off the start platform before the first tile
+		gm.OnLeftClick();
+		Assert.True(Host.StepUntil(() => gm.remainW_Count < GV.gMyWarriorCount, 5f));
 	}
 
 	[Fact]
@@ -66,7 +87,7 @@ public class BattleGroundTests : GameTest
 	}
 
 	[Fact]
-	public void Pickups_RubyAddsGoldWithText_KeySlowLowersSpeedUntilItsIconEmpties()
+	public void Pickups_RubyAddsGoldWithTextAndHudCount_KeySlowLowersSpeedUntilItsIconEmpties_BalloonsHoldSquadUntilTheyGo()
 	{
 		GameManager gm = BattleScene.Walk();
 		Assert.True(BattleScene.StepUntil(() => GV.gGameGold > 0, 30f));
@@ -79,11 +100,14 @@ public class BattleGroundTests : GameTest
 		Assert.False(gm.gameUI.mObjPoll[0].activeSelf);
 		Assert.True(ruby.GetComponent<SilverCollider>().getReadyStatus);
 
+		// the HUD shows the run's rubies
+		Assert.True(BattleScene.StepUntil(() => GV.gGameGold > gold, 30f));
+		Assert.Equal(GV.gGameGold.ToString(), gm.gameUI.myInfo.lbLabes[1].text);
+
 		// the key on the first middle base; then, the squad paused, a used key is laid again under a
 		// warrior until one gives the slow
 		GameObject icon = gm.gameUI.ItemObj.transform.GetChild(0).gameObject;
 		float speed = 0f;
-		int hidden = 0;
 		Assert.True(BattleScene.StepUntil(() =>
 		{
 			if (Host.PlayedSounds.Contains("Gain_Key")) return true;
@@ -95,16 +119,7 @@ public class BattleGroundTests : GameTest
 		{
 			if (icon.activeSelf) return true;
 			speed = gm.QuestItem.fSpeed_Warrior;
-			GameObject key = gm.mGoldObj[0];
-			if (!key.activeSelf && hidden++ > 0)
-			{
-				hidden = 0;
-				key.transform.position = BattleScene.Warrior(0).position;
-				key.transform.FindChild("Gain_Key").gameObject.SetActive(false);
-				key.transform.FindChild("Body").gameObject.SetActive(true);
-				key.SetActive(true);
-			}
-			return false;
+			return Relay(gm);
 		}, 60f));
 		int slow = int.Parse(icon.transform.FindChild("Label").GetComponent<UILabel>().text.Trim('-', '%'));
 		Assert.InRange(slow, 10, 30);
@@ -112,6 +127,17 @@ public class BattleGroundTests : GameTest
 		Assert.Equal(Localization.Get("31402"), gm.gameUI.keyObj.GetComponentsInChildren<UILabel>(true)[0].text);
 		Assert.True(Host.StepUntil(() => !icon.activeSelf, 6f));
 		Assert.Equal(speed, gm.QuestItem.fSpeed_Warrior);
+
+		// keys again until one gives the balloons; resumed, the squad walks off the path on them and
+		// falls when they go
+		GameObject ballons = gm.gameUI.ItemObj.transform.GetChild(1).gameObject;
+		Assert.True(Host.StepUntil(() => !ballons.activeSelf, 7f));
+		Assert.True(Host.StepUntil(() => ballons.activeSelf || Relay(gm), 60f));
+		gm.gameUI.GameExitButton();
+		Assert.True(Host.StepUntil(() => BattleScene.CellAt(gm.warriors.transform.position) == null, 6f));
+		Assert.True(Host.StepUntil(() => !ballons.activeSelf, 7f));
+		Assert.Equal(GV.gMyWarriorCount, gm.remainW_Count);
+		Assert.True(Host.StepUntil(() => gm.remainW_Count < GV.gMyWarriorCount, 1f));
 	}
 
 	[Fact]

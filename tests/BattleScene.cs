@@ -170,6 +170,12 @@ public static class BattleScene
 		bp.middleBase.GOLD_PREFAB = key;
 		Host.RegisterPrefab("prefab/ENV/" + QuestStorage.Get(myAccount.instance.account.questId).R_Late + "/Env_01_NBP", env);
 
+		// the start platform under the squad's start, reaching the first tile either way
+		GameObject start = new GameObject("BaseStart");
+		Box(start, 20f, 20f);
+		start.AddComponent<cubeCollider>();
+		Host.RegisterPrefab("prefab/ENV/" + QuestStorage.Get(myAccount.instance.account.questId).R_Late + "/BaseStart", start);
+
 		GameObject boss = new GameObject("B_1000");
 		Box(boss, 0.5f, 0.5f);
 		C<Animation>(boss.transform, "Model").gameObject.AddComponent<bossAniControl>();
@@ -190,7 +196,8 @@ public static class BattleScene
 		gm.StartPos = N(null, "StartPos").transform;
 		gm.StartPos.position = new Vector3(-10f, 0f, -10f);
 
-		// the squad: a square of slots round its centre, each holding a warrior model; "Weapons" with 121 slots
+		// the squad: a square of slots round its centre, each holding a warrior model; "Weapons" with 121 slots;
+		// the balloons with a box round the squad
 		GameObject w = gm.warriors = N(null, "Warriors");
 		int n = GV.gMyWarriorCount, side = Math.Max(2, (int)Math.Ceiling(Math.Sqrt(n)));
 		for (int i = 0; i < n; i++)
@@ -206,6 +213,8 @@ public static class BattleScene
 		}
 		for (int i = 0; i < 121; i++)
 			N(w.transform, "Weapons/" + i + "/Weapon_Pos");
+		gm.ballonObj = N(w.transform, "Ballon", false);
+		Box(gm.ballonObj, side, side);
 		w.transform.position = gm.StartPos.position;
 
 		// the camera follows the squad, looking down
@@ -219,7 +228,6 @@ public static class BattleScene
 
 		gm.tapLable = C<UILabel>(uiRoot.transform, "Label_Tap");
 		gm.dragonEffect = C<Animation>(null, "Dragon_Appear_Effect", false).gameObject;
-		gm.ballonObj = N(gmGo.transform, "Ballon", false);
 
 		// the HUD
 		GameUIManager ui = gm.gameUI = C<GameUIManager>(uiRoot.transform, "GameUI");
@@ -229,6 +237,8 @@ public static class BattleScene
 		ft.transform.GetChild(0).gameObject.AddComponent<HudTextFloating>();
 		C<UILabel>(ft.transform, "Text/Label");
 		ui.floatingTextPrefab = ft;
+		ui.myInfo = C<myInfoControl>(u, "Info");
+		ui.myInfo.lbLabes = new UILabel[] { C<UILabel>(u, "Info/Exp"), C<UILabel>(u, "Info/Ruby"), C<UILabel>(u, "Info/Lv") };
 		ui.lbTime = C<UILabel>(u, "Label_Time");
 		ui.lbHp = C<UILabel>(u, "Label_HP");
 		ui.lbSlider = C<UISlider>(u, "Slider_HP");

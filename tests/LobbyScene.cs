@@ -187,6 +187,7 @@ public class LobbyScene
 			GameObject nx = L.next.gameObject;
 			C<UIButton>(nx, "NextButton");
 			C<UILabel>(nx, "NextButton/Label");
+			C<UIButton>(nx, "UnLimitButton").onClick.Add(new EventDelegate(L.mm, "OnUnLimitGame"));
 			Stats(N(nx, "BG_Group/Unlock_info/Info_Headpiece"), "UILabel_stat");
 			C<UILabel>(nx, "BG_Group/Unlock_info/Info_Warrior/UILabel_W");
 			L.next.scrollview = N(nx, "Scroll");
