@@ -307,6 +307,7 @@ public class Account
 	{
 		HeadPeace head = new HeadPeace();
 
+		mHeadList.Clear();
 		for(int i=0;i < 51;i++)
 		{
 			head = new HeadPeace();

@@ -24,7 +24,7 @@ public class SplashManager : MonoBehaviour
 			if (Application.platform == RuntimePlatform.Android) { 
 				briji = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim () + ".unity3d";
 			} else if (Application.platform == RuntimePlatform.IPhonePlayer) { 
-				
+				briji = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim () + ".unity3d";
 			}
 		}
 		AssetBundle ab = AssetBundleManager.getAssetBundle (briji, int.Parse (GV.gInfo.bundleVer));
@@ -36,7 +36,7 @@ public class SplashManager : MonoBehaviour
 			StartCoroutine ("DownloadAbText", briji);
 		}else{
 			//Call the Manager Scripts
-			AccountManager.instance.txtbundle = txtbundle;
+			AccountManager.instance.txtbundle = ab;
 			GV.bAB = true;
 		}
 	}
@@ -241,7 +241,7 @@ public class SplashManager : MonoBehaviour
 		case 2:
 		case 3:
 		case 4:
-			yield return StartCoroutine("OnGoogleLogin", false);
+			yield return StartCoroutine("OnGoogleLogin");
 			break;
 		}
 		GV.bAB = true;

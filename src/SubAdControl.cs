@@ -37,8 +37,7 @@ public class SubAdControl : MonoBehaviour {
 			System.DateTime mDate = new System.DateTime(myAccount.instance.account.lastViewAdTime);
 			System.TimeSpan mSpan = mDate - System.DateTime.Now;
 			mTran.FindChild("Label_Price").GetComponent<UILabel>().text = value.ToString();
-			// Only the seconds component is tested, not the whole span.
-			if(mSpan.Seconds < 0)
+			if(mSpan.TotalSeconds < 0)
 			{
 				bChk = false;
 				mTran.FindChild("BTN_Ok").gameObject.SetActive(true);
@@ -62,7 +61,7 @@ public class SubAdControl : MonoBehaviour {
 		if (!bChk) return;
 
 		mCompareTime = new System.DateTime(myAccount.instance.account.lastViewAdTime) - System.DateTime.Now;
-		if (mCompareTime.Seconds < 0)
+		if (mCompareTime.TotalSeconds < 0)
 		{
 			Transform mTran = transform.FindChild("Info_AD");
 			mTran.FindChild("BTN_Ok").gameObject.SetActive(true);

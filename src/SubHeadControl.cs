@@ -216,7 +216,7 @@ public class SubHeadControl : MonoBehaviour {
 		{
 			System.DateTime mDate = new System.DateTime(myAccount.instance.account.lastViewHeadTime);
 			System.TimeSpan mSpan = mDate - System.DateTime.Now;
-			if (mSpan.Seconds < 0)
+			if (mSpan.TotalSeconds < 0)
 			{
 				bChk = false;
 				if (lbTime == null)
@@ -255,7 +255,7 @@ public class SubHeadControl : MonoBehaviour {
 
 		// Time left is shown as hours, minutes and seconds; reaching zero clears the stored time.
 		mCompareTime = new System.DateTime(myAccount.instance.account.lastViewHeadTime) - System.DateTime.Now;
-		if (mCompareTime.Seconds < 0)
+		if (mCompareTime.TotalSeconds < 0)
 		{
 			Transform mTran = transform.FindChild("BTN_Free");
 			mTran.FindChild("BTN_AD").gameObject.SetActive(true);
@@ -339,6 +339,7 @@ public class SubHeadControl : MonoBehaviour {
 		if (scrollView != null)
 		{
 			scrollView.SetActive(false);
+			Destroy(scrollView);
 			scrollView = null;
 		}
 		count = 0;

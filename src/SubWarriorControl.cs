@@ -66,6 +66,9 @@ public class SubWarriorControl : MonoBehaviour {
     {
         transform.FindChild("Warrior_Full").FindChild("Info").GetChild(0).GetComponent<UILabel>().text = string.Format("{0}/{1}", myAccount.instance.account.addWarriorCnt, GV.maxBuyWarrior);
 
+        Transform Info = transform.FindChild("Info");
+        Info.FindChild("CH_2").GetComponentInChildren<UILabel>().text = string.Format("{0}", displayWarriorCount());
+
         int currentWarrior = myAccount.instance.account.warriorNumber;
 
         // Reaching the warrior cap or the purchase limit hides both gold and cash buttons.
@@ -76,16 +79,12 @@ public class SubWarriorControl : MonoBehaviour {
         }
         else
         {
-            // Returning here leaves the CH_2 count label unchanged.
             if (myAccount.instance.account.addWarriorCnt >= GV.maxBuyWarrior)
             {
                 transform.FindChild("BTN_Gold").gameObject.SetActive(false);
                 transform.FindChild("BTN_Cash").gameObject.SetActive(false);
                 return;
             }
-
-            Transform Info = transform.FindChild("Info");
-            Info.FindChild("CH_2").GetComponentInChildren<UILabel>().text = string.Format("{0}", displayWarriorCount());
 
             int laterGoldPrice = myAccount.instance.account.addWarriorCnt + 9000;
             WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(laterGoldPrice);
@@ -109,6 +108,9 @@ public class SubWarriorControl : MonoBehaviour {
     {
         transform.FindChild("Warrior_Full").FindChild("Info").GetChild(0).GetComponent<UILabel>().text = string.Format("{0}/{1}", myAccount.instance.account.addWarriorCnt, GV.maxBuyWarrior);
 
+        Transform Info = transform.FindChild("Info");
+        Info.FindChild("CH_2").GetComponentInChildren<UILabel>().text = string.Format("{0}", displayWarriorCount());
+
         if (myAccount.instance.account.warriorNumber >= GV.maxWarrior)
         {
             transform.FindChild("BTN_Gold").gameObject.SetActive(false);
@@ -122,8 +124,6 @@ public class SubWarriorControl : MonoBehaviour {
                 transform.FindChild("BTN_Cash").gameObject.SetActive(false);
                 return;
             }
-            Transform Info = transform.FindChild("Info");
-            Info.FindChild("CH_2").GetComponentInChildren<UILabel>().text = string.Format("{0}", displayWarriorCount());
             int laterGoldPrice = myAccount.instance.account.addWarriorCnt + 9000;
             WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(laterGoldPrice);
 

@@ -214,6 +214,8 @@ public class headItem : MonoBehaviour {
 			info.FindChild("icon_1").GetComponent<UISprite> ().alpha=0.5f;
 		}else{
 			info.FindChild("UILabel_stat1").GetComponent<UILabel> ().text = string.Format("+{0}%", item.damage);
+			info.FindChild("UILabel_stat1").GetComponent<UILabel> ().alpha=1f;
+			info.FindChild("icon_1").GetComponent<UISprite> ().alpha=1f;
 		}
 		
 		if(item.speed<=0){
@@ -222,6 +224,8 @@ public class headItem : MonoBehaviour {
 			info.FindChild("icon_2").GetComponent<UISprite> ().alpha=0.5f;
 		}else{
 			info.FindChild("UILabel_stat2").GetComponent<UILabel> ().text = string.Format("-{0}%", item.speed);
+			info.FindChild("UILabel_stat2").GetComponent<UILabel> ().alpha=1f;
+			info.FindChild("icon_2").GetComponent<UISprite> ().alpha=1f;
 		}
 		
 		if(item.warriorCount<=0){
@@ -230,6 +234,8 @@ public class headItem : MonoBehaviour {
 			info.FindChild("icon_3").GetComponent<UISprite> ().alpha=0.5f;
 		}else{
 			info.FindChild("UILabel_stat3").GetComponent<UILabel> ().text = string.Format("+{0}%", item.warriorCount);
+			info.FindChild("UILabel_stat3").GetComponent<UILabel> ().alpha=1f;
+			info.FindChild("icon_3").GetComponent<UISprite> ().alpha=1f;
 		}
 		
 		if(item.posion<=0){
@@ -238,6 +244,8 @@ public class headItem : MonoBehaviour {
 			info.FindChild("icon_4").GetComponent<UISprite> ().alpha=0.5f;
 		}else{
 			info.FindChild("UILabel_stat4").GetComponent<UILabel> ().text = string.Format("{0}DPS(10s)", item.posion);
+			info.FindChild("UILabel_stat4").GetComponent<UILabel> ().alpha=1f;
+			info.FindChild("icon_4").GetComponent<UISprite> ().alpha=1f;
 		}
 		
 		// info update

@@ -202,6 +202,7 @@ public class mainPopMenu : MonoBehaviour {
     public void OnDefaultPopup(System.Action callback = null)
     {
         transform.FindChild("Default_Popup").gameObject.SetActive(true);
+        transform.FindChild("Default_Popup").FindChild("Back").gameObject.SetActive(true);
         gameObject.SetActive(true);
         mCallback = callback;
     }
@@ -257,8 +258,8 @@ public class mainPopMenu : MonoBehaviour {
             localize.key = "31041";
         }
 
-        // Runs when OK is pressed while OnOk is still bound, then puts OnOk back and reports the
-        // stored result.
+        // Runs on the cash back button (or OK while OnOk is still bound), then puts OnOk back and
+        // reports the stored result.
         mCallback = () => {
 
                 buttons[2].onClick.Clear();
@@ -331,7 +332,11 @@ public class mainPopMenu : MonoBehaviour {
 
     void OnBackCash()
     {
-        OnCashOk();
+        if (mCallback != null)
+        {
+            mCallback();
+        }
+        mCallback = null;
     }
 
     void OnCashOk()
@@ -360,9 +365,11 @@ public class mainPopMenu : MonoBehaviour {
 
         transform.FindChild("Buy_Warrior").gameObject.SetActive(true);
 
-        // Unlike the upgrade and sell pop-ups, the lists are not cleared here first; each handler
-        // clears only its own button when pressed.
+        // Cleared before adding, as in the upgrade and sell pop-ups, so reopening does not stack
+        // handlers.
+        mSel.FindChild("BTN_Yes").GetComponent<UIButton>().onClick.Clear();
         mSel.FindChild("BTN_Yes").GetComponent<UIButton>().onClick.Add(new EventDelegate(this, "OnBuyGold"));
+        mSel.FindChild("BTN_No").GetComponent<UIButton>().onClick.Clear();
         mSel.FindChild("BTN_No").GetComponent<UIButton>().onClick.Add(new EventDelegate(this, "OnBuyCancle"));
         gameObject.SetActive(true);
         buyCallback = callback;
@@ -483,7 +490,7 @@ public class mainPopMenu : MonoBehaviour {
 
         mCallback = () => {
 
-            callback(true);
+            callback(false);
         };
 
         buyCallback = callback;

@@ -134,18 +134,15 @@ public class mainWinMenu : MonoBehaviour {
         // lastViewHeadTime holds DateTime ticks. The difference is the time left until the next
         // free claim.
         mCompareTime = new DateTime(myAccount.instance.account.lastViewHeadTime) - DateTime.Now;
-        // TimeSpan.Seconds is only the seconds part (-59..59), not the total. A gap of 1h00m00s
-        // reads 0 here and is not treated as expired.
-        if (mCompareTime.Seconds < 0)
+        if (mCompareTime.TotalSeconds < 0)
         {
             Transform tm = transform.FindChild("AD_Reword_Headpiece");
             tm.FindChild("BTN_Claim").gameObject.SetActive(true);
             tm.FindChild("BTN_Launch").gameObject.SetActive(false);
             bChk = false;
 
-            // The claim button comes back once the countdown ends. This clears the ad timer, not
-            // the head timer.
-            myAccount.instance.account.lastViewAdTime = 0;
+            // The claim button comes back once the countdown ends, and the head timer is cleared.
+            myAccount.instance.account.lastViewHeadTime = 0;
         }
         else
         {
@@ -182,9 +179,8 @@ public class mainWinMenu : MonoBehaviour {
                         
         }else{
             DateTime dt = new DateTime(myAccount.instance.account.lastViewHeadTime);
-            // Same seconds-part comparison as FixedUpdate, so it can differ from the real
-            // remaining time.
-            if ((dt - System.DateTime.Now).Seconds < 0)
+            // Same comparison as FixedUpdate.
+            if ((dt - System.DateTime.Now).TotalSeconds < 0)
             {
                 bChk = false;
                 if (lbTime == null)

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Shows spinners while a cloud save or other busy work runs; bWait is shared by both waits, so
-/// stopping one stops the other's loop.
+/// Shows spinners while a cloud save or other busy work runs; the cloud wait runs while isWait is
+/// set, the loading bar while bWait is set.
 /// </summary>
 public class waitLoading : MonoBehaviour {
 	public delegate bool OnLoadingFinish();
@@ -30,7 +30,7 @@ public class waitLoading : MonoBehaviour {
 	}
 	public IEnumerator StartAWSLoading(int idx)
 	{
-		bWait = true;
+		isWait = true;
 
 		// Looked up again in case this runs before Awake has cached it.
 		if(CloudWait==null){
@@ -39,7 +39,7 @@ public class waitLoading : MonoBehaviour {
 		CloudWait.SetActive(true);
 
 		float mDelta=0f;
-		while(bWait)
+		while(isWait)
 		{
 			mDelta+=0.01f;
 			if(mDelta>1.0f){
@@ -51,7 +51,7 @@ public class waitLoading : MonoBehaviour {
 
 	public void StopAWSLoading(){
 		CloudWait.SetActive(false);
-		bWait = false;
+		isWait = false;
 	}
 
 	/// <summary>
@@ -115,8 +115,11 @@ public class waitLoading : MonoBehaviour {
 	void  OnDestroy()
 	{ 
         bWait=false;
-		StopCoroutine("StartClubLoading");
+		StopCoroutine("StartLoading");
 		StopCoroutine("StartAWSLoading");
+		if(loadingBar!=null){
+			Destroy(loadingBar);
+		}
 		Destroy (this);
 	}
 }

@@ -90,6 +90,10 @@ public class AccountTests : GameTest
 		StartGame();
 		Assert.NotSame(a, myAccount.instance.account);
 		Assert.Equal((a.opt.userID, a.creationTime), (myAccount.instance.account.opt.userID, myAccount.instance.account.creationTime));
+
+		// a reset head list holds the 51 heads alone
+		a.resetHead();
+		Assert.Equal(Enumerable.Range(1, 51), a.mHeadList.Select(h => h.index));
 	}
 
 	[Fact]

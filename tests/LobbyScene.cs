@@ -238,7 +238,7 @@ public class LobbyScene
 			pp.AddComponent<Animation>();
 			L.pop = pp.AddComponent<mainPopMenu>();
 			N(pp, "BG");
-			string[] pb = { "Exit_Game/BTN_Yes", "Exit_Game/BTN_No", "Default_Popup/BTN_OK", "CloudSave/BTN_Save", "CloudSave/BTN_Load", "Default_Popup/BTN_Close", "CloudSave/Back" };
+			string[] pb = { "Exit_Game/BTN_Yes", "Exit_Game/BTN_No", "Default_Popup/BTN_OK", "CloudSave/BTN_Save", "CloudSave/BTN_Load", "Default_Popup/BTN_Close", "BG/Back" };
 			L.pop.buttons = new UIButton[pb.Length];
 			for (int i = 0; i < pb.Length; i++)
 				L.pop.buttons[i] = C<UIButton>(pp, pb[i]);

@@ -82,6 +82,7 @@ public class LobbyTests : GameTest
 		Click(L.btn[6]);
 		Click(L.pop, "Buy_Warrior/BTN_Yes");
 		Assert.Equal(GV.maxWarrior, acc.warriorNumber);
+		Assert.Equal((GV.maxWarrior - 1).ToString(), Text(L.warrior, "Info/CH_2/Label"));
 		Assert.False(On(L.warrior, "BTN_Gold"));
 		Assert.False(On(L.warrior, "BTN_Cash"));
 	}
@@ -128,7 +129,9 @@ public class LobbyTests : GameTest
 	public void Job5_HeadpieceBox()
 	{
 		Host.DefineClip("GUI_FX_BoxOpen_Ani", 1f, (0.5f, "resultView"));
-		Open(() => acc.myCoin = 250);
+		// a wait that ended five minutes ago leaves the free claim open
+		Open(() => { acc.myCoin = 250; acc.lastViewHeadTime = DateTime.Now.AddMinutes(-5).Ticks; });
+		Assert.True(On(L.head, "BTN_Free/BTN_AD"));
 
 		// the free claim, then twelve hours to wait
 		Click(L.btn[7]);
@@ -151,6 +154,7 @@ public class LobbyTests : GameTest
 		Host.StepSeconds(0.5f);
 		Assert.Equal("1/3", L.head.labelCnt.text);
 		Assert.Equal(3, L.head.scrollView.transform.GetChild(0).childCount);
+		Assert.Equal(1, L.head.scrollTran.transform.childCount);
 	}
 
 	[Fact]
@@ -181,6 +185,11 @@ public class LobbyTests : GameTest
 		Assert.Equal(2, Saved().mHeadIndex);
 
 		Click(grid.GetChild(2).GetComponent<UIButton>());
+		Click(grid.GetChild(2), "BTN_Sell");
+		// the pop-up's back sells nothing
+		Click(L.popBtn[6]);
+		Assert.False(L.pop.gameObject.activeSelf);
+		Assert.Equal(3, acc.mHeadList.Count);
 		Click(grid.GetChild(2), "BTN_Sell");
 		Assert.Equal("60", Text(L.pop, "Sell_Headpiece/BTN_Yes/Price"));
 		Click(L.pop, "Sell_Headpiece/BTN_Yes");
@@ -296,7 +305,9 @@ public class LobbyTests : GameTest
 	[Fact]
 	public void Job9_Rewards()
 	{
-		Open();
+		// a wait that ended five minutes ago leaves the video reward open
+		Open(() => acc.lastViewAdTime = DateTime.Now.AddMinutes(-5).Ticks);
+		Assert.True(On(L.ad, "Info_AD/BTN_Ok"));
 		int adRuby = MonoSingleton<AccountManager>.instance.QuestItem.AD_Ruby;
 		Click(L.btn[1]);
 		Assert.Equal(adRuby.ToString(), Text(L.win, "AD_Reward/Reward_info/Label_text"));
