@@ -919,7 +919,7 @@ public class GameManager : MonoSingleton<GameManager> {
             init = 1;
 
         GV.InitValue = init;
-        GV.gBaseCount = (int)QuestItem.MidPan_M1_Num;
+        GV.gBaseCount = (GV.gGameMode == 2) ? 300000 : (int)QuestItem.MidPan_M1_Num;
         if (!GV.startDir)
         {
             GV.gBaseCount++;
@@ -1355,10 +1355,11 @@ public class GameManager : MonoSingleton<GameManager> {
     {
         if (weaponUp != 0)
         {
-            int nDamage = weaponDamage;
-            // weaponUp is a percentage bonus on the current damage. At damage 20 and weaponUp 15
-            // it adds (int)3.0, so damage becomes 23. This runs on every attack call while
-            // weaponUp is nonzero.
+            int nDamage = WeaponStorage.Get(myAccount.instance.account.weaponID).Damage;
+            nDamage += (int)(((float)myHead.damage * 0.01f) * nDamage);
+            // weaponUp is a percentage bonus on the damage from the weapon and head. At damage 20
+            // and weaponUp 15 it adds (int)3.0, so damage becomes 23, however often the squad
+            // attacks while weaponUp is nonzero.
             weaponDamage = nDamage + (int)((float)weaponUp * 0.01f * nDamage);
             gameUI.stopDamageItem();
         }

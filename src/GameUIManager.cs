@@ -91,7 +91,7 @@ public class GameUIManager : MonoBehaviour {
 		get { return timeLimit; }
 		// Writes minutes and seconds from a float: 125.7 shows "02:06", because the seconds part
 		// is 5.7 and "00" rounds it.
-		set { timeLimit = value; lbTime.text = string.Format("{0:00}:{1:00}",Mathf.Floor(timeLimit/60), timeLimit % 60); }
+		set { timeLimit = value; lbTime.text = string.Format("{0:00}:{1:00}",Mathf.Floor(Mathf.Round(timeLimit)/60), Mathf.Round(timeLimit) % 60); }
 	}
 	public void DragonDisableTime()
 	{
@@ -295,7 +295,7 @@ public class GameUIManager : MonoBehaviour {
 			// itself, so calling it every frame starts it only once.
 			if(timeLimit >= 0f)
 			{
-				lbTime.text = string.Format("{0:00}:{1:00}",Mathf.Floor(timeLimit/60), timeLimit % 60);
+				lbTime.text = string.Format("{0:00}:{1:00}",Mathf.Floor(Mathf.Round(timeLimit)/60), Mathf.Round(timeLimit) % 60);
 				
 				if(timeLimit <=11f)
 				{
@@ -579,7 +579,8 @@ public class GameUIManager : MonoBehaviour {
 		{
 			StopCoroutine("setStartIcon1");
 			
-			MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = tempSpeed;
+			if(tempSpeed != 0.0f)
+				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = tempSpeed;
 		}
 		
 		tempIntspeed = delta;
@@ -601,11 +602,11 @@ public class GameUIManager : MonoBehaviour {
 		sp.fillAmount =1.0f;
 		float value = 1f;
 		
-		float tempTime = MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
+		float tempTime = (tempSpeed != 0.0f) ? tempSpeed : MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
 		tempSpeed = tempTime;
 		
 		// Lowers fSpeed_Warrior by delta percent: speed 10 with delta 20 becomes 8. It is restored
-		// to the saved value when the icon empties.
+		// to the saved value, the speed from before any running slow, when the icon empties.
 		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= tempTime - (tempTime * 0.01f * tempIntspeed);
 		
 		while(true)
@@ -638,11 +639,11 @@ public class GameUIManager : MonoBehaviour {
 		sp.fillAmount =1.0f;
 		float value = 1f;
 
-		float tempTime = MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
+		float tempTime = (tempSpeed != 0.0f) ? tempSpeed : MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
 		tempSpeed = tempTime;
 		
-		// tempSpeed is shared with setStartIcon1, so running both at once restores from whichever
-		// started last.
+		// tempSpeed is shared with setStartIcon1 and holds the speed from before any running slow,
+		// so a slow started during another restores that speed too.
 		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= tempTime - (tempTime * 0.01f * delta);
 		
 		while(true)

@@ -382,7 +382,7 @@ public class battleMenu : MonoBehaviour {
 
 		var tr = transform.FindChild("Mission_Fail");
 		// The button is hidden before the ad starts, so the reward can only be claimed once per
-		// fail window.
+		// fail window; a failed ad shows it again.
 		tr.FindChild("AD_Timeout").FindChild("BTN_OK").gameObject.SetActive (false);
 		
 		AccountManager.instance.ViewAdResult (delegate(bool b) {
@@ -393,6 +393,7 @@ public class battleMenu : MonoBehaviour {
 				AccountManager.instance.SaveGameDatas();
 				tr.FindChild("AD_Timeout").FindChild("Info").FindChild("Label_Num").GetComponent<UILabel>().text = string.Format("{0}", (adRuby+(adRuby/2)));
 			}else{
+				tr.FindChild("AD_Timeout").FindChild("BTN_OK").gameObject.SetActive (true);
 				bPress = false;
 			}
 		});
@@ -411,6 +412,7 @@ public class battleMenu : MonoBehaviour {
 				AccountManager.instance.SaveGameDatas();
 				tr.FindChild("AD_BossDrop").FindChild("Info").FindChild("Label_Num").GetComponent<UILabel>().text = string.Format("{0}", (adRuby+(adRuby/2)));
 			}else{
+				tr.FindChild("AD_BossDrop").FindChild("BTN_OK").gameObject.SetActive (true);
 				bPress = false;
 			}
 		});

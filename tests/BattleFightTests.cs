@@ -41,6 +41,16 @@ public class BattleFightTests : GameTest
 		Host.Step(2);
 		Assert.Equal(GameManager.GAMESTATE.DRAGONFIGHT, gm.mGameState);
 		Assert.Equal(p, gm.warriors.transform.position);
+
+		// a damage key in the fight: its bonus counts once, however often the squad attacks
+		Transform item = gm.gameUI.ItemObj.transform.GetChild(2);
+		while (!item.gameObject.activeSelf) gm.FloatingGold(gm.warriors.transform);
+		int up = int.Parse(item.GetComponentInChildren<UILabel>().text.Trim('+', '%')), w = WeaponStorage.Get(a.weaponID).Damage;
+		gm.warriorAttackAnimation();
+		gm.warriorAttackAnimation();
+		int hp = int.Parse(gm.gameUI.lbHp.text.Split('/')[0]);
+		gm.HitDragonArrow();
+		Assert.Equal(hp - w - (int)((float)up * 0.01f * w), int.Parse(gm.gameUI.lbHp.text.Split('/')[0]));
 		int gold = GV.gGameGold;
 
 		Transform win = Menu(gm, "Mission_Success");

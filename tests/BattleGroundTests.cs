@@ -127,6 +127,14 @@ public class BattleGroundTests : GameTest
 		Assert.Equal(Localization.Get("31402"), gm.gameUI.keyObj.GetComponentsInChildren<UILabel>(true)[0].text);
 		Assert.True(Host.StepUntil(() => !icon.activeSelf, 6f));
 		Assert.Equal(speed, gm.QuestItem.fSpeed_Warrior);
+		// a slow started during another, ending first or last, leaves the speed from before both
+		gm.gameUI.startSpeedItem1(20, 500);
+		gm.gameUI.startSpeedItem(20, 100);
+		Host.StepSeconds(2f);
+		gm.gameUI.startSpeedItem1(20, 500);
+		gm.gameUI.startSpeedItem(20, 1000);
+		Host.StepSeconds(11f);
+		Assert.Equal(speed, gm.QuestItem.fSpeed_Warrior, 4);
 
 		// keys again until one gives the balloons; resumed, the squad walks off the path on them and
 		// falls when they go

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
+		public static float Round(float f) { return (float)Math.Round(f); }
 
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 	}
