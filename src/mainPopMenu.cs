@@ -332,11 +332,7 @@ public class mainPopMenu : MonoBehaviour {
 
     void OnBackCash()
     {
-        if (mCallback != null)
-        {
-            mCallback();
-        }
-        mCallback = null;
+        OnOk();
     }
 
     void OnCashOk()
