@@ -422,11 +422,11 @@ public class mainPopMenu : MonoBehaviour {
         mSel.gameObject.SetActive(true);
         gameObject.SetActive(true);
 
-        // Both values zero means there is no damage change to show, so the text is cleared; the
-        // "plus" label keeps whatever text it had before.
+        // Both values zero means there is no damage change to show, so both texts are cleared.
         if (pDm == 0 && nDm == 0)
         {
             mSel.FindChild("BG_Group").FindChild("Label_text").GetComponent<UILabel>().text = string.Empty;
+            mSel.FindChild("BG_Group").FindChild("Label_text_plus").GetComponent<UILabel>().text = string.Empty;
         }
         else {
             mSel.FindChild("BG_Group").FindChild("Label_text").GetComponent<UILabel>().text = string.Format("{0} ▶ {1}", pDm, nDm);

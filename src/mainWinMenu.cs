@@ -249,9 +249,9 @@ public class mainWinMenu : MonoBehaviour {
         UIButton bt = tm.FindChild("BTN_Launch").GetComponent<UIButton>();
         bt.transform.FindChild("Label_Price").GetComponent<UILabel>().text = _price.ToString();
         bt.onClick.Clear();
+        bChk = false;
         if (MonoSingleton<AccountManager>.instance.checkMyGold(_price)) { 
             bt.onClick.Add(new EventDelegate(this, "OnHeadLaunch"));
-            bChk = false;
         }
 
         setHeadInfo();
