@@ -89,8 +89,8 @@ public class GameUIManager : MonoBehaviour {
 	public float DragonTime
 	{
 		get { return timeLimit; }
-		// Writes minutes and seconds from a float: 125.7 shows "02:06", because the seconds part
-		// is 5.7 and "00" rounds it.
+		// Writes minutes and seconds from a float: 125.7 shows "02:06", because the whole time is
+		// rounded to 126 first.
 		set { timeLimit = value; lbTime.text = string.Format("{0:00}:{1:00}",Mathf.Floor(Mathf.Round(timeLimit)/60), Mathf.Round(timeLimit) % 60); }
 	}
 	public void DragonDisableTime()
