@@ -1,4 +1,4 @@
-// Jobs 1 and 2 (the start and the account) and the account manager's rules: battle purchases, the reference row, rolled headpieces, the sound option.
+// The start, the account and the account manager's rules: battle purchases, the reference row, rolled headpieces, the sound option.
 using System.IO;
 using System.Linq;
 using UnityEngine;

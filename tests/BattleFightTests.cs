@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 18-22: the dragon fight, the timer, the results, pause, and endless mode, from the battle
+// The dragon fight, the timer, the results, pause, and endless mode, from the battle
 // scene's load and the player's taps.
 public class BattleFightTests : GameTest
 {

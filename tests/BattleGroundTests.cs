@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 14-17: the battle ground, from the battle scene's load and the player's taps.
+// The battle ground, from the battle scene's load and the player's taps.
 public class BattleGroundTests : GameTest
 {
 	int hidden;

@@ -1,4 +1,4 @@
-// The lobby's jobs (3-13), each driven from its button or slot on the lobby as the scene holds it.
+// The lobby's jobs, each driven from its button or slot on the lobby as the scene holds it.
 using System;
 using System.IO;
 using UnityEngine;
@@ -51,7 +51,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job3_BuyWarriorWithRubies()
+	public void BuyWarriorWithRubies()
 	{
 		Open(() => acc.myCoin = 12);
 		Assert.Equal("12", L.info.lbLabes[1].text);
@@ -88,7 +88,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job4_UpgradeWeapon()
+	public void UpgradeWeapon()
 	{
 		Open(() => acc.myCoin = 25);
 		Transform slot1 = Find(L.weapon.scrollView.transform, "Grid/1");
@@ -126,7 +126,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job5_HeadpieceBox()
+	public void HeadpieceBox()
 	{
 		Host.DefineClip("GUI_FX_BoxOpen_Ani", 1f, (0.5f, "resultView"));
 		// a wait that ended five minutes ago leaves the free claim open
@@ -158,7 +158,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job6_HeadpiecesMountAndSell()
+	public void HeadpiecesMountAndSell()
 	{
 		Open(() => {
 			for (int i = 2; i <= 3; i++)
@@ -203,7 +203,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job7_QuestMapStartsTheBattle()
+	public void QuestMapStartsTheBattle()
 	{
 		Host.RegisterScene("loading", () => {
 			GameObject go = new GameObject("loadingMgr");
@@ -248,7 +248,7 @@ public class LobbyTests : GameTest
 	string PopupKey() { return Get<UILocalize>(L.pop, "Default_Popup/BG_Group/Label_text").key; }
 
 	[Fact]
-	public void Job8_ShopThroughTheStore()
+	public void ShopThroughTheStore()
 	{
 		Open(() => acc.myCoin = 7);
 		Click(L.btn[2]);
@@ -303,7 +303,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job9_Rewards()
+	public void Rewards()
 	{
 		// a wait that ended five minutes ago leaves the video reward open
 		Open(() => acc.lastViewAdTime = DateTime.Now.AddMinutes(-5).Ticks);
@@ -333,7 +333,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job10_Settings()
+	public void Settings()
 	{
 		Open();
 		Host.Step();
@@ -383,7 +383,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job11_CloudSaveAndLoad()
+	public void CloudSaveAndLoad()
 	{
 		Open(() => acc.myCoin = 40);
 		Click(L.btn[11]);
@@ -417,7 +417,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job12_ExitWithTheBackKey()
+	public void ExitWithTheBackKey()
 	{
 		Open();
 		Host.PressKey(KeyCode.Escape);
@@ -436,7 +436,7 @@ public class LobbyTests : GameTest
 	}
 
 	[Fact]
-	public void Job13_DebugPanel()
+	public void DebugPanel()
 	{
 		Open();
 		L.debug.OnSetInit();
