@@ -23,7 +23,7 @@ public class GameManager : MonoSingleton<GameManager> {
     private Animator dragonAni;
     private GameObject dragonObj;
 
-    Vector3 InitPos;
+    Vector3 camMoveDir;
     bool bHitSound = false;
     public int remainW_Count = 0;
     int count = 0;
@@ -46,7 +46,7 @@ public class GameManager : MonoSingleton<GameManager> {
    
     int remainWeapon_cnt = 0;
     int bossPosCnt = 0;
-    float delayY = 0f;
+    float maxAttackDelay = 0f;
     int poisonCount = 0;
     int poisonDamage = 0;
 
@@ -84,7 +84,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
     TARGETMOVE targetmove;
 
-    Transform mTr;
+    Transform warriorsTr;
     Vector3 warriorMove;
 
     public GameUIManager gameUI;
@@ -148,25 +148,25 @@ public class GameManager : MonoSingleton<GameManager> {
         name = "D_3000";
         GameObject prefab = Resources.Load("prefab/Dragon/" + name, typeof(GameObject)) as GameObject;
         if (null == prefab) Debug.LogWarning("car is null");
-        GameObject ChildA = Instantiate(prefab) as GameObject;
-        ChildA.transform.parent = dBase.transform;
+        GameObject dragon = Instantiate(prefab) as GameObject;
+        dragon.transform.parent = dBase.transform;
 
-        ChildA.transform.localScale = Vector3.one;
-        ChildA.transform.localPosition = Vector3.zero;
-        ChildA.transform.localEulerAngles = Vector3.zero;
+        dragon.transform.localScale = Vector3.one;
+        dragon.transform.localPosition = Vector3.zero;
+        dragon.transform.localEulerAngles = Vector3.zero;
 
         // The animator comes from a DragonAnim that is added to the first child of the prefab.
-        DragonAnim da = ChildA.transform.GetChild(0).gameObject.AddComponent<DragonAnim>();
+        DragonAnim da = dragon.transform.GetChild(0).gameObject.AddComponent<DragonAnim>();
         dragonAni = da.getAnimator;
-        dragonObj = ChildA;
+        dragonObj = dragon;
         GV.bAni = true;
     }
 
-    private void CameraMovingToTarget(string str)
+    private void CameraMovingToTarget(string baseName)
     {
         Vector3 dir = Vector3.zero;
         
-       switch (str)
+       switch (baseName)
        {
            case "P_1":
                dir = new Vector3(0f, 0f, 1f);
@@ -186,7 +186,7 @@ public class GameManager : MonoSingleton<GameManager> {
         // dragonBack moves it back by the opposite direction.
         cam.movingdistance = GV.gMiddleSize/2;
         cam.MoveDir = dir;
-        InitPos = dir;
+        camMoveDir = dir;
         cam.StartLerping();
 
     }
@@ -206,8 +206,8 @@ public class GameManager : MonoSingleton<GameManager> {
         GV.bAni = true;
 
         gameUI.warriorCheck(GV.gMyWarriorCount, remainW_Count);
-        // InitPos keeps the last direction, so this undoes the move made in CameraMovingToTarget.
-        cam.MoveDir = -InitPos;
+        // camMoveDir keeps the last direction, so this undoes the move made in CameraMovingToTarget.
+        cam.MoveDir = -camMoveDir;
         cam.StartLerping();
 
     }
@@ -803,19 +803,14 @@ public class GameManager : MonoSingleton<GameManager> {
                 return;
 
             speedIncreaseCnt++;
-            float RateSpeed = QuestItem.fSpeed_Rate;
-            float WarriorSpeed = QuestItem.fSpeed_Warrior;
 
             // The _Add values are in thousandths, so an Add of 50 raises the speed by 0.05.
-            QuestItem.fSpeed_Warrior = WarriorSpeed + (float)QuestItem.Speed_Warrior_Add * 0.001f;
-            QuestItem.fSpeed_Rate = RateSpeed + (float)QuestItem.Speed_Rate_Add * 0.001f;
+            QuestItem.fSpeed_Warrior += (float)QuestItem.Speed_Warrior_Add * 0.001f;
+            QuestItem.fSpeed_Rate += (float)QuestItem.Speed_Rate_Add * 0.001f;
             
         }else{
-            float RateSpeed = QuestItem.fSpeed_Rate;
-            float WarriorSpeed = QuestItem.fSpeed_Warrior;
-
-            QuestItem.fSpeed_Warrior = WarriorSpeed + (float)QuestItem.Speed_Warrior_Add * 0.001f;
-            QuestItem.fSpeed_Rate = RateSpeed + (float)QuestItem.Speed_Rate_Add * 0.001f;
+            QuestItem.fSpeed_Warrior += (float)QuestItem.Speed_Warrior_Add * 0.001f;
+            QuestItem.fSpeed_Rate += (float)QuestItem.Speed_Rate_Add * 0.001f;
         }
         
     }
@@ -847,7 +842,7 @@ public class GameManager : MonoSingleton<GameManager> {
         
         MonoSingleton<AccountManager>.instance._audio.StartBattleSound();
         mGameState = GAMESTATE.IDLE;
-        mTr = warriors.transform;
+        warriorsTr = warriors.transform;
         
         gameStep = 0;
         StartCoroutine("CountDownStart");
@@ -894,12 +889,12 @@ public class GameManager : MonoSingleton<GameManager> {
         
         GameObject prefab = Resources.Load("prefab/ENV/" + path + "/BaseStart", typeof(GameObject)) as GameObject;
 		if (null == prefab) Debug.LogWarning("car is null");
-		GameObject ChildA = Instantiate(prefab) as GameObject;
-		ChildA.transform.parent = StartPos.transform;
-		ChildA.transform.localScale = Vector3.one;
-		ChildA.transform.localPosition = Vector3.zero;
-		ChildA.transform.localEulerAngles = Vector3.zero;
-        mBaseObj.Add(ChildA);
+		GameObject baseStart = Instantiate(prefab) as GameObject;
+		baseStart.transform.parent = StartPos.transform;
+		baseStart.transform.localScale = Vector3.one;
+		baseStart.transform.localPosition = Vector3.zero;
+		baseStart.transform.localEulerAngles = Vector3.zero;
+        mBaseObj.Add(baseStart);
     }//makeBaseStart
 
     public void AddWarriorRuby()
@@ -919,7 +914,7 @@ public class GameManager : MonoSingleton<GameManager> {
             init = 1;
 
         GV.InitValue = init;
-        GV.gBaseCount = (GV.gGameMode == 2) ? 300000 : (int)QuestItem.MidPan_M1_Num;
+        GV.gBaseCount = (GV.gGameMode == 2) ? 300000 : QuestItem.MidPan_M1_Num;
         if (!GV.startDir)
         {
             GV.gBaseCount++;
@@ -934,8 +929,8 @@ public class GameManager : MonoSingleton<GameManager> {
         GV.gDragonInit = dragonInit;
 
 
-        int child = mGold2Obj.Count;
-        for (int i = 0; i < child; i++)
+        int cnt = mGold2Obj.Count;
+        for (int i = 0; i < cnt; i++)
         {
             mGold2Obj[i].SetActive(false);
             mGold2Obj[i].GetComponent<SilverCollider>().getReadyStatus = true;
@@ -987,10 +982,10 @@ public class GameManager : MonoSingleton<GameManager> {
 
         if (weaponUp != 0)
         {
-            int myItemWeapon = WeaponStorage.Get(myAccount.instance.account.weaponID).Damage;
+            int nDamage = WeaponStorage.Get(myAccount.instance.account.weaponID).Damage;
             // This rebuilds damage from the weapon and head alone, which removes the weaponUp
             // bonus before weaponUp is set back to zero.
-            weaponDamage = myItemWeapon + (int)(((float)myHead.damage * 0.01f) * myItemWeapon);
+            weaponDamage = nDamage + (int)(((float)myHead.damage * 0.01f) * nDamage);
             weaponUp = 0;
         }
         
@@ -1012,8 +1007,8 @@ public class GameManager : MonoSingleton<GameManager> {
     {
         int questID = myAccount.instance.account.questId;
         QuestItem = new QuestStorage.Item();
-        QuestStorage.Item pot = QuestStorage.Get(questID);
-        QuestItem = JsonUtility.FromJson<QuestStorage.Item>(JsonUtility.ToJson(pot));
+        QuestStorage.Item questRow = QuestStorage.Get(questID);
+        QuestItem = JsonUtility.FromJson<QuestStorage.Item>(JsonUtility.ToJson(questRow));
 
         if (QuestItem.ID == MonoSingleton<AccountManager>.instance.QuestItem.ID)
         {
@@ -1029,7 +1024,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
         gameUI.DragonTime = QuestItem.Time_limit;
 
-        dragonHP = (int)QuestItem.Dragon_HP_Max;
+        dragonHP = QuestItem.Dragon_HP_Max;
 
         myHead = MonoSingleton<AccountManager>.instance.getMyHead(myAccount.instance.account.mHeadIndex);
 
@@ -1047,11 +1042,11 @@ public class GameManager : MonoSingleton<GameManager> {
         // The head's damage is a percentage of the weapon damage and the result is cast down. For
         // example, weapon 30 and head 10 gives 30 + 3 = 33.
         weaponDamage = tmpweaponDamage + (int)(((float)myHead.damage * 0.01f) * tmpweaponDamage);
-        int rad = (int)Well512.Next(0, 100);
+        int rnd = (int)Well512.Next(0, 100);
 
         // An even roll sets startDir, which picks the spawn offset and facing below and in
         // CountDownStart.
-        GV.startDir = ((rad % 2) == 0) ? true : false;
+        GV.startDir = ((rnd % 2) == 0) ? true : false;
 
         int init = 0;
 
@@ -1070,7 +1065,7 @@ public class GameManager : MonoSingleton<GameManager> {
 
         GV.gDragonInit = dragonInit;
 
-        GV.gBaseCount = (int)QuestItem.MidPan_M1_Num;
+        GV.gBaseCount = QuestItem.MidPan_M1_Num;
 
         // The parity of the base count is read before the odd start direction adds one.
         if (GV.gBaseCount % 2 == 0)
@@ -1093,13 +1088,13 @@ public class GameManager : MonoSingleton<GameManager> {
         makeBaseStart(pathName, pathFile);
 
 
-        Transform eTr = warriors.transform.FindChild("Weapons");
+        Transform weaponsTr = warriors.transform.FindChild("Weapons");
 
         // Weapon slots are taken from child 120 downward, one for each warrior. remainWeapon_cnt
         // ends as the first index that was not used.
         int childIndex = 120;
 
-        GameObject ChildA = null;
+        GameObject spawned = null;
         string weaponName = myItemWeapon.prefab;
         GameObject prefab = Resources.Load("prefab/Weapon/" + weaponName, typeof(GameObject)) as GameObject;
 
@@ -1107,35 +1102,35 @@ public class GameManager : MonoSingleton<GameManager> {
 
         // Only one warrior, picked at random from all of them, is swapped for the boss prefab.
         // bossPosCnt marks it for every later per-warrior loop.
-        rad = (int)Well512.Next(0, GV.gMyWarriorCount);
+        rnd = (int)Well512.Next(0, GV.gMyWarriorCount);
 
-        bossPosCnt = rad;
+        bossPosCnt = rnd;
 
         remainW_Count = GV.gMyWarriorCount;
 
 		for (int i = 0; i < GV.gMyWarriorCount; i++) {
-            ChildA = Instantiate(prefab) as GameObject;
-            ChildA.transform.parent = eTr.GetChild(childIndex).FindChild("Weapon_Pos");
+            spawned = Instantiate(prefab) as GameObject;
+            spawned.transform.parent = weaponsTr.GetChild(childIndex).FindChild("Weapon_Pos");
             
 
-            ChildA.transform.localScale = Vector3.one;
-            ChildA.transform.localPosition = Vector3.zero;
-            ChildA.transform.localEulerAngles = Vector3.zero;
+            spawned.transform.localScale = Vector3.one;
+            spawned.transform.localPosition = Vector3.zero;
+            spawned.transform.localEulerAngles = Vector3.zero;
 
-            if (rad == i)
+            if (rnd == i)
             {
                 GameObject bossPrefab = Resources.Load("prefab/Warrior/B_1000", typeof(GameObject)) as GameObject;
-                ChildA = Instantiate(bossPrefab) as GameObject;
+                spawned = Instantiate(bossPrefab) as GameObject;
                 // The old first child is detached so that the boss becomes the child read by
                 // GetChild(0) later on.
                 warriors.transform.GetChild(i).GetChild(0).parent = null;
-                ChildA.transform.parent = warriors.transform.GetChild(i);
-                ChildA.transform.localScale = Vector3.one;
-                ChildA.transform.localPosition = Vector3.zero;
-                ChildA.transform.localEulerAngles = Vector3.zero;
-                ChildA.transform.GetChild(0).GetComponent<bossAniControl>().Initailize(weaponName);
-                ChildA.transform.GetChild(0).GetComponent<bossAniControl>().setWeapon(eTr.GetChild(childIndex));
-                ChildA.gameObject.AddComponent<warriorCollider>();
+                spawned.transform.parent = warriors.transform.GetChild(i);
+                spawned.transform.localScale = Vector3.one;
+                spawned.transform.localPosition = Vector3.zero;
+                spawned.transform.localEulerAngles = Vector3.zero;
+                spawned.transform.GetChild(0).GetComponent<bossAniControl>().Initailize(weaponName);
+                spawned.transform.GetChild(0).GetComponent<bossAniControl>().setWeapon(weaponsTr.GetChild(childIndex));
+                spawned.gameObject.AddComponent<warriorCollider>();
 
                 warriors.transform.GetChild(i).GetComponent<WarriorPos>().setWarriorObj();
             }
@@ -1144,7 +1139,7 @@ public class GameManager : MonoSingleton<GameManager> {
                 Transform myObj = warriors.transform.GetChild(i).GetChild(0);
                 myObj.gameObject.SetActive(true);
                 myObj.GetChild(0).GetComponent<warriorAniControl>().Initailize();
-                myObj.GetChild(0).GetComponent<warriorAniControl>().setWeapon(eTr.GetChild(childIndex));
+                myObj.GetChild(0).GetComponent<warriorAniControl>().setWeapon(weaponsTr.GetChild(childIndex));
                 myObj.gameObject.AddComponent<warriorCollider>();
                 warriors.transform.GetChild(i).GetComponent<WarriorPos>().setmyObj();
             }
@@ -1157,7 +1152,7 @@ public class GameManager : MonoSingleton<GameManager> {
             else
             {
                 // In the sideways start every warrior is turned -90 degrees around Y.
-                warriors.transform.GetChild(i).transform.localEulerAngles = new Vector3(0, ((float)-90), 0);
+                warriors.transform.GetChild(i).transform.localEulerAngles = new Vector3(0, -90f, 0);
             }
             
             childIndex--;
@@ -1178,8 +1173,8 @@ public class GameManager : MonoSingleton<GameManager> {
         MonoSingleton<AccountManager>.instance.CheckAD();
         int questID = myAccount.instance.account.questId;
         QuestItem = new QuestStorage.Item();
-        QuestStorage.Item pot = QuestStorage.Get(questID);
-        QuestItem = JsonUtility.FromJson<QuestStorage.Item>(JsonUtility.ToJson(pot));
+        QuestStorage.Item questRow = QuestStorage.Get(questID);
+        QuestItem = JsonUtility.FromJson<QuestStorage.Item>(JsonUtility.ToJson(questRow));
 
         gameUI.DragonDisableTime();
 
@@ -1197,9 +1192,9 @@ public class GameManager : MonoSingleton<GameManager> {
 
         gameUI.setMatColor();
 
-        int rad = (int)Well512.Next(0, 100);
+        int rnd = (int)Well512.Next(0, 100);
 
-        GV.startDir = ((rad % 2) == 0) ? true : false;
+        GV.startDir = ((rnd % 2) == 0) ? true : false;
 
         int init = 0;
 
@@ -1242,47 +1237,47 @@ public class GameManager : MonoSingleton<GameManager> {
         string pathName = pathFile + "_NBP";
         makeBaseStart(pathName, pathFile);
 
-        Transform eTr = warriors.transform.FindChild("Weapons");
+        Transform weaponsTr = warriors.transform.FindChild("Weapons");
 
         int childIndex = 120;
 
-        GameObject ChildA = null;
+        GameObject spawned = null;
         string weaponName = "Base_Weapon";
         string headName = HeadpieceStorage.Get(myHead.headId).prefab;
         GameObject prefab = Resources.Load("prefab/Weapon/" + weaponName, typeof(GameObject)) as GameObject;
 
-        rad = (int)Well512.Next(0, GV.gMyWarriorCount);
-        bossPosCnt = rad;
+        rnd = (int)Well512.Next(0, GV.gMyWarriorCount);
+        bossPosCnt = rnd;
 
         remainW_Count = GV.gMyWarriorCount;
 
 		for (int i = 0; i < GV.gMyWarriorCount; i++) {
-            ChildA = Instantiate(prefab) as GameObject;
-            ChildA.transform.parent = eTr.GetChild(childIndex).FindChild("Weapon_Pos");
+            spawned = Instantiate(prefab) as GameObject;
+            spawned.transform.parent = weaponsTr.GetChild(childIndex).FindChild("Weapon_Pos");
             
-            ChildA.transform.localScale = Vector3.one;
-            ChildA.transform.localPosition = Vector3.zero;
-            ChildA.transform.localEulerAngles = Vector3.zero;
+            spawned.transform.localScale = Vector3.one;
+            spawned.transform.localPosition = Vector3.zero;
+            spawned.transform.localEulerAngles = Vector3.zero;
 
-            if (rad == i)
+            if (rnd == i)
             {
                 GameObject bossPrefab = Resources.Load("prefab/Warrior/B_1000", typeof(GameObject)) as GameObject;
-                ChildA = Instantiate(bossPrefab) as GameObject;
+                spawned = Instantiate(bossPrefab) as GameObject;
                 warriors.transform.GetChild(i).GetChild(0).parent = null;
-                ChildA.transform.parent = warriors.transform.GetChild(i);
-                ChildA.transform.localScale = Vector3.one;
-                ChildA.transform.localPosition = Vector3.zero;
-                ChildA.transform.localEulerAngles = Vector3.zero;
-                ChildA.transform.GetChild(0).GetComponent<bossAniControl>().Initailize(headName);
-                ChildA.transform.GetChild(0).GetComponent<bossAniControl>().setWeapon(eTr.GetChild(childIndex));
-                ChildA.gameObject.AddComponent<warriorCollider>();
+                spawned.transform.parent = warriors.transform.GetChild(i);
+                spawned.transform.localScale = Vector3.one;
+                spawned.transform.localPosition = Vector3.zero;
+                spawned.transform.localEulerAngles = Vector3.zero;
+                spawned.transform.GetChild(0).GetComponent<bossAniControl>().Initailize(headName);
+                spawned.transform.GetChild(0).GetComponent<bossAniControl>().setWeapon(weaponsTr.GetChild(childIndex));
+                spawned.gameObject.AddComponent<warriorCollider>();
             }
             else
             {
                 Transform myObj = warriors.transform.GetChild(i).GetChild(0);
                 myObj.gameObject.SetActive(true);
                 myObj.GetChild(0).GetComponent<warriorAniControl>().Initailize();
-                myObj.GetChild(0).GetComponent<warriorAniControl>().setWeapon(eTr.GetChild(childIndex));
+                myObj.GetChild(0).GetComponent<warriorAniControl>().setWeapon(weaponsTr.GetChild(childIndex));
                 myObj.gameObject.AddComponent<warriorCollider>();
             }
 
@@ -1292,7 +1287,7 @@ public class GameManager : MonoSingleton<GameManager> {
             }
             else
             {
-                warriors.transform.GetChild(i).transform.localEulerAngles = new Vector3(0, ((float)-90), 0);
+                warriors.transform.GetChild(i).transform.localEulerAngles = new Vector3(0, -90f, 0);
             }
 
             childIndex--;
@@ -1421,13 +1416,13 @@ public class GameManager : MonoSingleton<GameManager> {
     public void setDelayAttack(float x)
     {
         // Keeps the largest delay until it is read. Reading it sets the value back to zero.
-        if (x > delayY)
-            delayY = x;
+        if (x > maxAttackDelay)
+            maxAttackDelay = x;
     }
     public float getDelayAttack()
     {
-        float x = delayY;
-        delayY = 0f;
+        float x = maxAttackDelay;
+        maxAttackDelay = 0f;
         return x;
     }
 
@@ -1443,7 +1438,7 @@ public class GameManager : MonoSingleton<GameManager> {
                 // Movement happens only in MOVE; every other state, including WAIT during pause,
                 // leaves the squad where it is. Speed is read each frame, so changes from
                 // increaseW_Speed apply at once.
-                mTr.Translate(warriorMove * Time.deltaTime * QuestItem.fSpeed_Warrior);
+                warriorsTr.Translate(warriorMove * Time.deltaTime * QuestItem.fSpeed_Warrior);
                 break;
             case GAMESTATE.FINISH:
                 break;
@@ -1490,8 +1485,8 @@ public class GameManager : MonoSingleton<GameManager> {
 
         // Poison can only take the dragon to 80% of its HP. With dragonHP 110 the cap is 88, so at
         // hitarrow 80 and poison 10 the tick is refused and poison stops.
-        int halfInt = (int)(((float)dragonHP * 0.8f));
-        if (halfInt <= chkAttack)
+        int poisonCap = (int)(((float)dragonHP * 0.8f));
+        if (poisonCap <= chkAttack)
         {
             CancelInvoke("poisonStart");
             gameUI.PoisionTween(false);
