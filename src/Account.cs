@@ -69,17 +69,17 @@ public class Account
 			currentVersion = string.Empty;
 			language = 0;
 			
-			userID = btnInitPass_Click();
+			userID = MakeUserId();
 		}
 		
-		protected string btnInitPass_Click()
+		protected string MakeUserId()
 		{
-			String pwd;
+			String id;
 			String valid="ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 		
 			char[]	seeds = valid.ToCharArray();
 			int len = 10;
-			pwd = "S-";
+			id = "S-";
 			
 			int[] leftNo = new int[35];
 		
@@ -97,10 +97,10 @@ public class Account
 			int temp = 0;
 			for(int i=0;i<len;i++){
 				temp = leftNo[i];
-				pwd += seeds[temp];
+				id += seeds[temp];
 			}
 			
-			return pwd;
+			return id;
 		}
 	}
 	

@@ -35,7 +35,7 @@ public class GameUIManager : MonoBehaviour {
 
 	public Material bgMat;
 
-	int mOjb;
+	int poolCount;
 
 	/// <summary>
 	/// Tints the background material from the quest item's AddColor_R/G/B; each is cast to byte, so
@@ -174,13 +174,13 @@ public class GameUIManager : MonoBehaviour {
 	{
 		MonoSingleton<AccountManager>.instance._audio.GainRubySound();
 		Color mClolor = new Color32(0XFE,0X2D,0X8A,0XFF);
-		int testScore = 0;
+		int rewardGold = 0;
 		
 		// Rolls a random reward between the quest's Gold_Min and Gold_Max and adds it to session
 		// gold before anything is shown.
-		testScore = (int)Well512.Next(MonoSingleton<GameManager>.instance.QuestItem.Gold_Min,MonoSingleton<GameManager>.instance.QuestItem.Gold_Max);
+		rewardGold = (int)Well512.Next(MonoSingleton<GameManager>.instance.QuestItem.Gold_Min,MonoSingleton<GameManager>.instance.QuestItem.Gold_Max);
 		
-		GV.gGameGold += testScore;
+		GV.gGameGold += rewardGold;
 		MonoSingleton<GameManager>.instance.questRuby();
 		
 		
@@ -190,7 +190,7 @@ public class GameUIManager : MonoBehaviour {
 		{
 			txt = CreateFloatingText();
 			txt.transform.GetChild(0).GetComponent<FloatingText>().SetLabelTargetTest(mTr);
-			txt.transform.GetChild(0).GetComponent<HudTextFloating>().Add(testScore,mClolor);
+			txt.transform.GetChild(0).GetComponent<HudTextFloating>().Add(rewardGold,mClolor);
 			txt.name = "1";
 			mObjPoll.Add(txt);
 			
@@ -209,7 +209,7 @@ public class GameUIManager : MonoBehaviour {
 					tmpObj.SetActive(true);
 					tmpObj.transform.GetChild(0).GetComponent<FloatingText>().target = mTr;
 					tmpObj.transform.GetChild(0).GetComponent<FloatingText>().SetLabelTargetTest(mTr);
-					tmpObj.transform.GetChild(0).GetComponent<HudTextFloating>().Add(testScore,mClolor);
+					tmpObj.transform.GetChild(0).GetComponent<HudTextFloating>().Add(rewardGold,mClolor);
 					tmpObj.transform.GetChild(0).gameObject.SetActive(true);
 					
 					
@@ -221,14 +221,14 @@ public class GameUIManager : MonoBehaviour {
 			{
 				txt = CreateFloatingText();
 				txt.transform.GetChild(0).GetComponent<FloatingText>().SetLabelTargetTest(mTr);
-				txt.transform.GetChild(0).GetComponent<HudTextFloating>().Add(testScore,mClolor);
+				txt.transform.GetChild(0).GetComponent<HudTextFloating>().Add(rewardGold,mClolor);
 				mObjPoll.Add(txt);
 				
-				// Names start at "1" for the first pooled text and then count up from mOjb, so
+				// Names start at "1" for the first pooled text and then count up from poolCount, so
 				// after the first creation the second gets "1" as well.
-				mOjb++;
+				poolCount++;
 				
-				txt.name = mOjb.ToString();
+				txt.name = poolCount.ToString();
 				
 			}
 			
@@ -414,29 +414,28 @@ public class GameUIManager : MonoBehaviour {
 	/// </summary>
 	public void OnChangeSlider(int value, int max)
 	{
-		int mValue = max - value;
+		int remainingHp = max - value;
 
-		if(mValue <= 0)
+		if(remainingHp <= 0)
 		{
 			lbSlider.value = 0.0f;
 			lbHp.text = string.Format("{0}/{1}", 0, max );
 			return;
 		}
 
-		float mslider = (float)( (float)max - (float)value) / max;
+		float mslider = ( (float)max - (float)value) / max;
 
-		float lastestSlider = mslider;
 
-		if(lastestSlider <= 0)
+		if(mslider <= 0)
 		{
 			lbSlider.value = 0.0f;
 			lbHp.text = string.Format("{0}/{1}", 0, max );
 		}
 		else
 		{
-			lbSlider.value = lastestSlider;
+			lbSlider.value = mslider;
 			
-			lbHp.text = string.Format("{0}/{1}", mValue, max );
+			lbHp.text = string.Format("{0}/{1}", remainingHp, max );
 		}
 	}
 	
@@ -512,31 +511,31 @@ public class GameUIManager : MonoBehaviour {
 
 		// dTime is in hundredths of a second: 500 gives 5 s, and the fill drops 0.1/5 = 0.02 every
 		// 0.1 s tick, so it empties after 50 ticks.
-		float delay = (float)dTime * 0.01f;
-		float _val = 0.1f/delay;
+		float delay = dTime * 0.01f;
+		float fillStep = 0.1f/delay;
 
 		sp.fillAmount =1.0f;
 		float value = 1f;
 		
-		int deltaTime = 0;
+		int tickCount = 0;
 		lb.text = string.Format("{0}s",delay);
 		
 		while(true)
 		{
 			// Ten 0.1 s ticks make one second, so the label counts down once a second.
-			if(deltaTime == 10)
+			if(tickCount == 10)
 			{
 				delay--;	
 
 				lb.text = string.Format("{0}s",delay);
 
-				deltaTime = 0;
+				tickCount = 0;
 
 			}
 
-			deltaTime++;
+			tickCount++;
 			
-			value =value -_val;
+			value =value -fillStep;
 			
 			sp.fillAmount = value;
 			
@@ -565,9 +564,9 @@ public class GameUIManager : MonoBehaviour {
 		StartCoroutine(setStartIcon( ItemObj.transform.GetChild( 0 ).FindChild("icon").GetComponent<UISprite>() , delta, delay));
 	}
 	
-	int tempIntspeed;
+	int slowPercent;
 	
-	float tempSpeed;
+	float speedBeforeSlow;
 	
 	/// <summary>
 	/// If a speed item is still active, stop it and restore the speed it saved before applying the
@@ -575,43 +574,43 @@ public class GameUIManager : MonoBehaviour {
 	/// </summary>
 	public void startSpeedItem1( int delta , float delay)
 	{
-		if(tempIntspeed !=0)
+		if(slowPercent !=0)
 		{
 			StopCoroutine("setStartIcon1");
 			
-			if(tempSpeed != 0.0f)
-				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = tempSpeed;
+			if(speedBeforeSlow != 0.0f)
+				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = speedBeforeSlow;
 		}
 		
-		tempIntspeed = delta;
+		slowPercent = delta;
 
 		StartCoroutine("setStartIcon1", delay);
 	}
 	
 	IEnumerator setStartIcon1( float dTime)
 	{
-		ItemObj.transform.GetChild( 0 ).FindChild("Label").GetComponent<UILabel>().text  = string.Format("-{0}%",tempIntspeed);
+		ItemObj.transform.GetChild( 0 ).FindChild("Label").GetComponent<UILabel>().text  = string.Format("-{0}%",slowPercent);
 		ItemObj.transform.GetChild( 0 ).gameObject.SetActive(true);
 		
 		
 		UISprite sp = ItemObj.transform.GetChild( 0 ).FindChild("icon").GetComponent<UISprite>();
 		
-		float delay =(float) dTime * 0.01f;
-		float _val = 0.1f/delay;
+		float delay = dTime * 0.01f;
+		float fillStep = 0.1f/delay;
 		
 		sp.fillAmount =1.0f;
 		float value = 1f;
 		
-		float tempTime = (tempSpeed != 0.0f) ? tempSpeed : MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
-		tempSpeed = tempTime;
+		float baseSpeed = (speedBeforeSlow != 0.0f) ? speedBeforeSlow : MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
+		speedBeforeSlow = baseSpeed;
 		
 		// Lowers fSpeed_Warrior by delta percent: speed 10 with delta 20 becomes 8. It is restored
 		// to the saved value, the speed from before any running slow, when the icon empties.
-		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= tempTime - (tempTime * 0.01f * tempIntspeed);
+		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= baseSpeed - (baseSpeed * 0.01f * slowPercent);
 		
 		while(true)
 		{
-			value =value -_val;
+			value =value -fillStep;
 			
 			sp.fillAmount = value;
 			
@@ -619,11 +618,11 @@ public class GameUIManager : MonoBehaviour {
 			{
 				sp.fillAmount = 0.0f;
 				
-				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = tempTime;
+				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = baseSpeed;
 				ItemObj.transform.GetChild( 0 ).gameObject.SetActive(false);
 				
-				tempSpeed =0.0f;
-				tempIntspeed =0;
+				speedBeforeSlow =0.0f;
+				slowPercent =0;
 				yield break;
 			}
 			
@@ -633,22 +632,22 @@ public class GameUIManager : MonoBehaviour {
 	
 	IEnumerator setStartIcon( UISprite sp, int delta, float dTime)
 	{
-		float delay =(float) dTime * 0.01f;
-		float _val = 0.1f/delay;
+		float delay = dTime * 0.01f;
+		float fillStep = 0.1f/delay;
 		
 		sp.fillAmount =1.0f;
 		float value = 1f;
 
-		float tempTime = (tempSpeed != 0.0f) ? tempSpeed : MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
-		tempSpeed = tempTime;
+		float baseSpeed = (speedBeforeSlow != 0.0f) ? speedBeforeSlow : MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
+		speedBeforeSlow = baseSpeed;
 		
-		// tempSpeed is shared with setStartIcon1 and holds the speed from before any running slow,
+		// speedBeforeSlow is shared with setStartIcon1 and holds the speed from before any running slow,
 		// so a slow started during another restores that speed too.
-		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= tempTime - (tempTime * 0.01f * delta);
+		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= baseSpeed - (baseSpeed * 0.01f * delta);
 		
 		while(true)
 		{
-			value =value -_val;
+			value =value -fillStep;
 
 			sp.fillAmount = value;
 			
@@ -656,11 +655,11 @@ public class GameUIManager : MonoBehaviour {
 			{
 				sp.fillAmount = 0.0f;
 
-				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = tempTime;
+				MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = baseSpeed;
 			   
 			   	ItemObj.transform.GetChild( 0 ).gameObject.SetActive(false);
 				
-				tempSpeed =0.0f;
+				speedBeforeSlow =0.0f;
 				yield break;
 			}
 			
@@ -682,9 +681,7 @@ public class GameUIManager : MonoBehaviour {
 
 	public void addCubeItem(bool b)
 	{
-		GameObject iObj = ItemObj.transform.GetChild(3).gameObject;
-		
-		iObj.gameObject.SetActive( b );
+		ItemObj.transform.GetChild(3).gameObject.SetActive( b );
 	}
 	
 	bool bCubeIcon;
@@ -748,14 +745,14 @@ public class GameUIManager : MonoBehaviour {
 
 	IEnumerator middleItemsSpeed( int fs, int dTime)
 	{
-		float tempTime = MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
-		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = tempTime - (tempTime * 0.01f * fs);
+		float baseSpeed = MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior;
+		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior = baseSpeed - (baseSpeed * 0.01f * fs);
 		
 		float delay =dTime * 0.01f;
 		
 		yield return new WaitForSeconds(delay);
 		
-		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= tempTime;
+		MonoSingleton<GameManager>.instance.QuestItem.fSpeed_Warrior= baseSpeed;
 	}
 
 	IEnumerator middleItemsBallons( int dTime)
@@ -795,8 +792,6 @@ public class GameUIManager : MonoBehaviour {
 			
 			int chargeMaxWariior = MonoSingleton<AccountManager>.instance.getRefHead().Warrior_Charge_Max;
 			
-			int totalDead = total;
-			
 			int remainDead = total - remain;
 			
 			int addWarriorC= 0;
@@ -815,7 +810,7 @@ public class GameUIManager : MonoBehaviour {
 			
 			int gold = 0;
 			
-			int timeGold= MonoSingleton<AccountManager>.instance.QuestItem.Rebirth_Ruby;
+			int rebirthPrice= MonoSingleton<AccountManager>.instance.QuestItem.Rebirth_Ruby;
 			
 
 			
@@ -825,7 +820,7 @@ public class GameUIManager : MonoBehaviour {
 			// and 9.
 			for(int i =0; i< addWarriorC; i++)
 			{
-				gold = (i* timeGold) + timeGold;
+				gold = (i* rebirthPrice) + rebirthPrice;
 				
 				if(MonoSingleton<AccountManager>.instance.checkMyGameGold(gold))
 				{
@@ -845,7 +840,7 @@ public class GameUIManager : MonoBehaviour {
 				
 				MonoSingleton<GameManager>.instance.mGameState = GameManager.GAMESTATE.ADDBUY;
 				
-				ChangeBTNInfo(TotalWarrior, timeGold);
+				ChangeBTNInfo(TotalWarrior, rebirthPrice);
 				StartCoroutine("moveAddWarrior",  true);
 				
 				bAppearAddWarrior= true;
@@ -859,20 +854,20 @@ public class GameUIManager : MonoBehaviour {
 			MonoSingleton<GameManager>.instance.ReGameStart();
 		}
 	}
-	int addW_Ruby;
+	int offeredWarriorCount;
 	
 	
 	public void addWarriorBtn()
 	{
 		MonoSingleton<GameManager>.instance.AddWarriorRuby();
-		MonoSingleton<GameManager>.instance.ResetWarrior(addW_Ruby);
-		// Charges addW_Ruby times Rebirth_Ruby, matching the price shown by ChangeBTNInfo.
-		DisCountRuby(addW_Ruby*MonoSingleton<AccountManager>.instance.QuestItem.Rebirth_Ruby);
+		MonoSingleton<GameManager>.instance.ResetWarrior(offeredWarriorCount);
+		// Charges offeredWarriorCount times Rebirth_Ruby, matching the price shown by ChangeBTNInfo.
+		DisCountRuby(offeredWarriorCount*MonoSingleton<AccountManager>.instance.QuestItem.Rebirth_Ruby);
 		StartCoroutine("moveAddWarrior",  false);
 
 		MonoSingleton<GameManager>.instance.ReGameStart();
 		
-		addW_Ruby =0;
+		offeredWarriorCount =0;
 		
 	}
 	
@@ -883,7 +878,7 @@ public class GameUIManager : MonoBehaviour {
 		StartCoroutine("moveAddWarrior",  false);
 		MonoSingleton<GameManager>.instance.ReGameStart();
 		
-		addW_Ruby = 0;
+		offeredWarriorCount = 0;
 	}
 
 	/// <summary>
@@ -891,15 +886,11 @@ public class GameUIManager : MonoBehaviour {
 	/// 30 coins and a cost of 50 leaves 0 coins and 20 less session gold. The account is saved
 	/// afterwards.
 	/// </summary>
-	void DisCountRuby(int m)
+	void DisCountRuby(int cost)
 	{
 		int ownGold=   myAccount.instance.account.myCoin;
 		
-		int leftMoney=  ownGold-m ;
-		
-		int gGold = GV.gGameGold;
-		
-		int disCountMoney = 0;
+		int leftMoney=  ownGold-cost ;
 		
 		if(leftMoney < 0)
 		{
@@ -935,14 +926,14 @@ public class GameUIManager : MonoBehaviour {
 		StartCoroutine("addTimeAnimation1",  true);
 	}
 	
-    int tmIndex;
+    int addMinutes;
 	public void addTime_1()
 	{
 		int gold = MonoSingleton<AccountManager>.instance.QuestItem.Time_Ruby * 5; 
 		
 		if(MonoSingleton<AccountManager>.instance.checkMyGameGold(gold))
 		{
-			tmIndex = 5;
+			addMinutes = 5;
 			StartCoroutine("addTimeAnimation1",  false);
 			DisCountRuby(gold);
 		}
@@ -956,7 +947,7 @@ public class GameUIManager : MonoBehaviour {
 		
 		if(MonoSingleton<AccountManager>.instance.checkMyGold(gold))
 		{
-			tmIndex = 10;
+			addMinutes = 10;
 			StartCoroutine("addTimeAnimation1",  false);
 			DisCountRuby(gold);
 		}
@@ -969,8 +960,8 @@ public class GameUIManager : MonoBehaviour {
 		                                                    {
 			if(b)
 			{
-				// A watched ad gives the shortest extension, index 2, at no ruby cost.
-				tmIndex = 2;
+				// A watched ad gives the shortest extension, 2 minutes, at no ruby cost.
+				addMinutes = 2;
 				StartCoroutine("addTimeAnimation1",  false);
 			}
 		});
@@ -1022,20 +1013,20 @@ public class GameUIManager : MonoBehaviour {
 			
 			addTime.SetActive(false);
 			
-			// Resumes the clock with the amount the player chose, taken from tmIndex.
-			MonoSingleton<GameManager>.instance.StopTime(1, tmIndex);
+			// Resumes the clock with the amount the player chose, taken from addMinutes.
+			MonoSingleton<GameManager>.instance.StopTime(1, addMinutes);
 			
 		}
 	}
 	
-	void ChangeBTNInfo( int m, int tGold)
+	void ChangeBTNInfo( int warriorCount, int price)
 	{
 		Transform tr = addWarrior.transform.FindChild("BTN_ChargeWarrior");
-		tr.FindChild("Label_Warrior").GetComponent<UILabel>().text = string.Format("+{0}",m);
+		tr.FindChild("Label_Warrior").GetComponent<UILabel>().text = string.Format("+{0}",warriorCount);
 		
-		tr.FindChild("Label_Ruby").GetComponent<UILabel>().text = ( tGold * m ).ToString();
+		tr.FindChild("Label_Ruby").GetComponent<UILabel>().text = ( price * warriorCount ).ToString();
 		
-		addW_Ruby = m;
+		offeredWarriorCount = warriorCount;
 		
 	}
 	
