@@ -6,9 +6,9 @@ public class battleBasePopup : MonoBehaviour {
     {
         // The first two children stay active; every later child is hidden when the popup is
         // disabled.
-        for (int i = transform.childCount, n = 2; n < i; n++)
+        for (int count = transform.childCount, i = 2; i < count; i++)
         {
-            transform.GetChild(n).gameObject.SetActive(false);
+            transform.GetChild(i).gameObject.SetActive(false);
         }
     }
 }

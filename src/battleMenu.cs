@@ -46,12 +46,12 @@ public class battleMenu : MonoBehaviour {
 			// Play time used so far. It is the quest limit minus the time still left on the dragon
 			// timer.
 			float totalTime = tTime - reTime;
-			float loadTime = 120f;
+			float forceAdTime = 120f;
 
 			bool bAd = false;
 			// A full-screen ad is forced when more than 120 seconds were played, e.g. a limit of
 			// 300 with 150 left gives 150.
-			if (totalTime > loadTime) {
+			if (totalTime > forceAdTime) {
 				bAd = true;
 			}
 				
@@ -116,22 +116,21 @@ public class battleMenu : MonoBehaviour {
 		if (GV.gTimeOut == 1 && GV.gGameGold == 0) {
 			GV.gTimeOut = 0;
 		}
-		int mTemp = 0;
-		int mAdd = AccountManager.instance.getMyHead (myAccount.instance.account.mHeadIndex).warriorCount;
-		if (mAdd == 0) {
-			mTemp = 0;
+		int bonusGold = 0;
+		int bonusPercent = AccountManager.instance.getMyHead (myAccount.instance.account.mHeadIndex).warriorCount;
+		if (bonusPercent == 0) {
+			bonusGold = 0;
 		} else {
 			// Bonus gold is warriorCount percent of the game gold, e.g. warriorCount 15 and 200
 			// gold gives 0.15 * 200 = 30. The result is truncated to int, and 0 warriorCount means
 			// no bonus.
-			double n = System.Math.Round (mAdd * 0.01f, 2);
-			double nn = n * GV.gGameGold;
-			mTemp = (int)nn;
+			double n = System.Math.Round (bonusPercent * 0.01f, 2);
+			bonusGold = (int)(n * GV.gGameGold);
 		}
 
 		//idx == 0 : AdTimeout
 		if (idx == 0) {
-			tr.FindChild("AD_Timeout").FindChild("Info").FindChild("Label_Num").GetComponent<UILabel>().text = string.Format("{0}", (GV.gGameGold+mTemp));
+			tr.FindChild("AD_Timeout").FindChild("Info").FindChild("Label_Num").GetComponent<UILabel>().text = string.Format("{0}", (GV.gGameGold+bonusGold));
 			tr.FindChild("AD_Timeout").gameObject.SetActive(true);
 
 			// gTimeOut alternates. The first timeout fail hides the ad button and sets the flag.
@@ -152,7 +151,7 @@ public class battleMenu : MonoBehaviour {
 		}
 		//idx == 1 : AdBossdrop
 		else if (idx == 1) {
-			tr.FindChild("AD_BossDrop").FindChild("Info").FindChild("Label_Num").GetComponent<UILabel>().text = string.Format("{0}", (GV.gGameGold+mTemp));
+			tr.FindChild("AD_BossDrop").FindChild("Info").FindChild("Label_Num").GetComponent<UILabel>().text = string.Format("{0}", (GV.gGameGold+bonusGold));
 			tr.FindChild("AD_BossDrop").gameObject.SetActive(true);
 
 			// Same alternation as gTimeOut, kept separately for boss-drop fails.
@@ -176,8 +175,8 @@ public class battleMenu : MonoBehaviour {
 		}
 		// The gold is credited here, before any ad is watched. adRuby keeps the total so a
 		// rewarded ad can add half of it later.
-		adRuby = GV.gGameGold + mTemp;
-		GV.addCoin = GV.gGameGold + mTemp;
+		adRuby = GV.gGameGold + bonusGold;
+		GV.addCoin = GV.gGameGold + bonusGold;
 		myAccount.instance.account.myCoin+= GV.addCoin;
 		GV.addCoin = 0;
 
@@ -255,13 +254,12 @@ public class battleMenu : MonoBehaviour {
 			myAccount.instance.account.questId = 10149;
 		
 		// Same percentage bonus as on failure. Here adRuby holds only the bonus, not the total.
-		int pMonster = AccountManager.instance.getMyHead (myAccount.instance.account.mHeadIndex).warriorCount;
-		if (pMonster == 0) {
+		int bonusPercent = AccountManager.instance.getMyHead (myAccount.instance.account.mHeadIndex).warriorCount;
+		if (bonusPercent == 0) {
 			adRuby = 0;
 		} else {
-			double n = System.Math.Round (pMonster * 0.01f, 2);
-			double nn = n * GV.gGameGold;
-			adRuby = (int)nn;
+			double n = System.Math.Round (bonusPercent * 0.01f, 2);
+			adRuby = (int)(n * GV.gGameGold);
 		}
 
 		UILabel lbl = tr.FindChild("Gold").FindChild("Label_Num").GetComponent<UILabel>();
@@ -280,47 +278,47 @@ public class battleMenu : MonoBehaviour {
 		ProbabilityClass pc = new ProbabilityClass();
 		pc.getHeadTablepieace(0);
 
-		Account.HeadPeace bHead = myAccount.instance.account.mHeadList[oldHeadCount];
+		Account.HeadPeace newHead = myAccount.instance.account.mHeadList[oldHeadCount];
 		// A stat of zero or below leaves its label empty and dims the label and icon to half
 		// alpha.
-		if (bHead.damage <= 0) {
+		if (newHead.damage <= 0) {
 			head.FindChild ("Label_Stat_1").GetComponent<UILabel> ().text = string.Empty;
 			head.FindChild ("Label_Stat_1").GetComponent<UILabel> ().alpha = 0.5f;
 			head.FindChild ("icon_1").GetComponent<UISprite> ().alpha = 0.5f;
 		} else {
-			head.FindChild("Label_Stat_1").GetComponent<UILabel>().text = string.Format("+{0}%", bHead.damage);
+			head.FindChild("Label_Stat_1").GetComponent<UILabel>().text = string.Format("+{0}%", newHead.damage);
 		}
-		if (bHead.speed <= 0) {
+		if (newHead.speed <= 0) {
 			head.FindChild("Label_Stat_2").GetComponent<UILabel>().text = string.Empty;
 			head.FindChild("Label_Stat_2").GetComponent<UILabel>().alpha = 0.5f;
 			head.FindChild("icon_2").GetComponent<UISprite> ().alpha = 0.5f;
 		} else {
-			head.FindChild("Label_Stat_2").GetComponent<UILabel>().text = string.Format("-{0}%", bHead.speed);
+			head.FindChild("Label_Stat_2").GetComponent<UILabel>().text = string.Format("-{0}%", newHead.speed);
 		}
-		if (bHead.warriorCount <= 0) {
+		if (newHead.warriorCount <= 0) {
 			head.FindChild("Label_Stat_3").GetComponent<UILabel>().text = string.Empty;
 			head.FindChild("Label_Stat_3").GetComponent<UILabel>().alpha = 0.5f;
 			head.FindChild("icon_3").GetComponent<UISprite> ().alpha = 0.5f;
 		} else {
-			head.FindChild("Label_Stat_3").GetComponent<UILabel>().text = string.Format("+{0}%", bHead.warriorCount);
+			head.FindChild("Label_Stat_3").GetComponent<UILabel>().text = string.Format("+{0}%", newHead.warriorCount);
 		}
-		if (bHead.posion <= 0) {
+		if (newHead.posion <= 0) {
 			head.FindChild("Label_Stat_4").GetComponent<UILabel>().text = string.Empty;
 			head.FindChild("Label_Stat_4").GetComponent<UILabel>().alpha = 0.5f;
 			head.FindChild("icon_4").GetComponent<UISprite> ().alpha = 0.5f;
 		} else {
-			head.FindChild("Label_Stat_4").GetComponent<UILabel>().text = string.Format("{0}DPS(10s)", bHead.posion);
+			head.FindChild("Label_Stat_4").GetComponent<UILabel>().text = string.Format("{0}DPS(10s)", newHead.posion);
 		}
 
 		Transform mesh = head.FindChild ("Mesh").GetChild (0);
-		HeadpieceStorage.Item item = HeadpieceStorage.Get (bHead.headId);
+		HeadpieceStorage.Item item = HeadpieceStorage.Get (newHead.headId);
 		UILocalize loz = head.FindChild ("Label_Name").gameObject.AddComponent<UILocalize> ();
 		loz.key = item.Name;
 
 		Transform starTr = head.FindChild ("Star");
 
 		//기존 star 레벨
-		for (int i=0; i<bHead.starCount;i++) {
+		for (int i=0; i<newHead.starCount;i++) {
 			starTr.GetChild (i).GetChild (0).gameObject.SetActive (true);
 			starTr.GetChild (i).GetChild (1).gameObject.SetActive (false);
 		}
@@ -332,11 +330,11 @@ public class battleMenu : MonoBehaviour {
 
 		// The prefab is instantiated even when the load returned null. The warning above is only
 		// logged.
-		GameObject cli = Instantiate (prefab) as GameObject;
-		cli.transform.parent = mesh.transform;
-		cli.transform.localScale = Vector3.one;
-		cli.transform.localPosition = Vector3.zero;
-		cli.transform.localEulerAngles = Vector3.zero;
+		GameObject headModel = Instantiate (prefab) as GameObject;
+		headModel.transform.parent = mesh.transform;
+		headModel.transform.localScale = Vector3.one;
+		headModel.transform.localPosition = Vector3.zero;
+		headModel.transform.localEulerAngles = Vector3.zero;
 
 		bSucc = true;
 

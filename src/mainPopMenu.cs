@@ -217,23 +217,23 @@ public class mainPopMenu : MonoBehaviour {
         // mCallback below all put OnOk back so later pop-ups still close normally.
         buttons[2].onClick.Clear();
 
-        GameObject Daujomgi = transform.FindChild("Default_Popup").FindChild("BG_Group").FindChild("Label_text").gameObject;
+        GameObject labelObj = transform.FindChild("Default_Popup").FindChild("BG_Group").FindChild("Label_text").gameObject;
 
         if (success)
         {
             buttons[2].onClick.Add(new EventDelegate(this, "OnCashOk"));
 
-            UILocalize localize = Daujomgi.GetComponent<UILocalize>();
+            UILocalize localize = labelObj.GetComponent<UILocalize>();
 
             if (localize == null)
             {
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
             else {
                 // The old UILocalize is destroyed and a new one added so the label picks up the
                 // new key.
                 Destroy(localize);
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
 
             localize.key = "31040";
@@ -243,16 +243,16 @@ public class mainPopMenu : MonoBehaviour {
         {
             buttons[2].onClick.Add(new EventDelegate(this, "OnCashFail"));
 
-            UILocalize localize = Daujomgi.GetComponent<UILocalize>();
+            UILocalize localize = labelObj.GetComponent<UILocalize>();
 
             if (localize == null)
             {
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
             else
             {
                 Destroy(localize);
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
 
             localize.key = "31041";
@@ -277,7 +277,7 @@ public class mainPopMenu : MonoBehaviour {
         gameObject.SetActive(true);
         transform.FindChild("Default_Popup").FindChild("Back").gameObject.SetActive(false);
 
-        GameObject Daujomgi = transform.FindChild("Default_Popup").FindChild("BG_Group").FindChild("Label_text").gameObject;
+        GameObject labelObj = transform.FindChild("Default_Popup").FindChild("BG_Group").FindChild("Label_text").gameObject;
 
         buttons[2].onClick.Clear();
 
@@ -285,16 +285,16 @@ public class mainPopMenu : MonoBehaviour {
         {
             buttons[2].onClick.Add(new EventDelegate(this, "OnCashOk"));
 
-            UILocalize localize = Daujomgi.GetComponent<UILocalize>();
+            UILocalize localize = labelObj.GetComponent<UILocalize>();
 
             if (localize == null)
             {
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
             else
             {
                 Destroy(localize);
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
 
             localize.key = "31040";
@@ -304,16 +304,16 @@ public class mainPopMenu : MonoBehaviour {
         {
             buttons[2].onClick.Add(new EventDelegate(this, "OnCashFail"));
 
-            UILocalize localize = Daujomgi.GetComponent<UILocalize>();
+            UILocalize localize = labelObj.GetComponent<UILocalize>();
 
             if (localize == null)
             {
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
             else
             {
                 Destroy(localize);
-                localize = Daujomgi.AddComponent<UILocalize>();
+                localize = labelObj.AddComponent<UILocalize>();
             }
 
             localize.key = "31041";

@@ -374,8 +374,8 @@ public class mainWinMenu : MonoBehaviour {
 
         rs.FindChild("Label_Name").GetComponent<UILabel>().text = string.Empty;
         // Takes the last element. If the list is empty the index becomes -1 and this throws.
-        int count = myAccount.instance.account.mHeadList.Count-1;
-        Account.HeadPeace hp1 = myAccount.instance.account.mHeadList[count];
+        int lastIndex = myAccount.instance.account.mHeadList.Count-1;
+        Account.HeadPeace hp1 = myAccount.instance.account.mHeadList[lastIndex];
         
         if (hp1.damage <= 0)
         {
@@ -484,12 +484,12 @@ public class mainWinMenu : MonoBehaviour {
         {
             Debug.LogWarning("car is null");
         }
-        GameObject myCar = GameObject.Instantiate(prefab) as GameObject;
+        GameObject headModel = GameObject.Instantiate(prefab) as GameObject;
         // Values are reset after parenting so the model sits at the mount's origin at unit scale.
-        myCar.transform.parent = con.transform;
-        myCar.transform.localScale = Vector3.one;
-        myCar.transform.localPosition = Vector3.zero;
-        myCar.transform.localEulerAngles = Vector3.zero;
+        headModel.transform.parent = con.transform;
+        headModel.transform.localScale = Vector3.one;
+        headModel.transform.localPosition = Vector3.zero;
+        headModel.transform.localEulerAngles = Vector3.zero;
         
     }
 

@@ -10,9 +10,9 @@ public class myInfoControl : MonoBehaviour
 	public UILabel[] lbLabes;
 	public UISlider lbSlider;
 	private bool isCounting;
-	public void TestLV(int ab)
+	public void TestLV(int exp)
 	{
-		GV.addExp = ab;
+		GV.addExp = exp;
 		StartCoroutine("ExpCounting");
 
 	}
@@ -48,38 +48,38 @@ public class myInfoControl : MonoBehaviour
 		int gold = GV.addCoin;
 		// Cleared before the animation so a second start does not add the same amount twice.
 		GV.addCoin = 0;
-		int totalGold = myAccount.instance.account.myCoin;
+		int shownGold = myAccount.instance.account.myCoin;
 		myAccount.instance.account.myCoin += gold;
 
-		int tmpInt = 0;
+		int step = 0;
 		
-		int total = totalGold + gold;
+		int total = shownGold + gold;
 
-		bool b = false;
+		bool bCountDown = false;
 		// Losses count down and may run 200 steps, gains count up for 100, so at most 1000 coins
 		// move on screen before the label snaps to the total.
 		if (gold < 0)
 		{
-			tmpInt = -5;
-			b = true;
+			step = -5;
+			bCountDown = true;
 		}
 		else
 		{
-			tmpInt = 5;
-			b = false;
+			step = 5;
+			bCountDown = false;
 		}
 
 		int timeCount = 0;
 		while (true)
 		{
-			totalGold += tmpInt;
+			shownGold += step;
 			timeCount++;
 
-			if (b)
+			if (bCountDown)
 			{
 				// Stops once the running value passes the total; a zero change counts up once and
 				// stops.
-				if (timeCount >= 200 || total > totalGold)
+				if (timeCount >= 200 || total > shownGold)
 				{
 					lbLabes[1].text = string.Format("{0}", total);
 					isCounting = false;
@@ -87,12 +87,12 @@ public class myInfoControl : MonoBehaviour
 				}
 				else
 				{
-					lbLabes[1].text = string.Format("{0}", totalGold);
+					lbLabes[1].text = string.Format("{0}", shownGold);
 				}
 			}
 			else
 			{
-				if (timeCount >= 100 || total < totalGold)
+				if (timeCount >= 100 || total < shownGold)
 				{
 					lbLabes[1].text = string.Format("{0}", total);
 					isCounting = false;
@@ -100,7 +100,7 @@ public class myInfoControl : MonoBehaviour
 				}
 				else
 				{
-					lbLabes[1].text = string.Format("{0}", totalGold);
+					lbLabes[1].text = string.Format("{0}", shownGold);
 				}
 			}
 			yield return new WaitForSeconds(0.02f);
@@ -140,7 +140,7 @@ public class myInfoControl : MonoBehaviour
 		}
 		ExpStorage.Item item = ExpStorage.Get(myAccount.instance.account.expId);
 		ExpStorage.Item item1 = ExpStorage.Get(myAccount.instance.account.expId + 1);
-		bool b = false;
+		bool bLevelUp = false;
 		// A gain that crosses the next level's threshold moves level and expId forward by one; exp
 		// equal to the threshold does not.
 		if (totalExp > item1.Exp)
@@ -151,7 +151,7 @@ public class myInfoControl : MonoBehaviour
 
 			item = ExpStorage.Get(myAccount.instance.account.expId);
 			item1 = ExpStorage.Get(myAccount.instance.account.expId + 1);
-			b = true;
+			bLevelUp = true;
 		}
 
 		lbLabes[2].text = string.Format("LV.{0}", myAccount.instance.account.myLv);
@@ -163,13 +163,13 @@ public class myInfoControl : MonoBehaviour
 
 
 		// Example: level bounds 200 and 300 with total 250 gives 0.5, shown as "50/100".
-		float mcnt = y / (float)x;
-		int val = (int)(mcnt * 100);
-		if (mcnt <= 0f)
+		float ratio = y / (float)x;
+		int val = (int)(ratio * 100);
+		if (ratio <= 0f)
 		{
 			lbLabes[0].text = string.Format("{0}/{1}",0, 100);
 		}
-		else if (mcnt >= 1f)
+		else if (ratio >= 1f)
 		{
 			lbLabes[0].text = string.Format("{0}/{1}", 100, 100);
 		}
@@ -191,19 +191,19 @@ public class myInfoControl : MonoBehaviour
 		}
 
 		int maxValue = item1.Exp;
-		int barRange = (int)maxValue - minValue;
+		int barRange = maxValue - minValue;
 
 		int initValue = totalExp - minValue;
 
 		float value = 0;
 
-		float oldValue = 0;
+		float targetValue = 0;
 		// With no gain the slider is set directly from the old exp and not animated.
 		if (addExp == 0)
 		{			
 			value = Mathf.Abs(exExp - minValue);
-			oldValue = value / barRange;
-			lbSlider.value = oldValue;
+			targetValue = value / barRange;
+			lbSlider.value = targetValue;
 			yield break;
 		}
 		else
@@ -214,24 +214,24 @@ public class myInfoControl : MonoBehaviour
 				yield break;
 			}
 			value = Mathf.Abs(totalExp - minValue);
-			oldValue = (float)initValue / (float)barRange;
+			targetValue = (float)initValue / (float)barRange;
 		}
-		float Dvalue = lbSlider.value;
+		float barValue = lbSlider.value;
 
 		// A full bar restarts from empty so the fill animation is visible.
-		if (Dvalue >= 1f)
-			Dvalue = 0;
+		if (barValue >= 1f)
+			barValue = 0;
 		// After a level-up the bar first fills to the end, then refills from zero to the new
 		// fraction.
-		if (b)
+		if (bLevelUp)
 		{
 			while (true)
 			{
-				Dvalue += 0.02f;
-				lbSlider.value = Dvalue;
-				if (Dvalue >= 1f)
+				barValue += 0.02f;
+				lbSlider.value = barValue;
+				if (barValue >= 1f)
 				{
-					Dvalue = 0;
+					barValue = 0;
 					break;
 				}
 				yield return new WaitForSeconds(0.001f);
@@ -240,9 +240,9 @@ public class myInfoControl : MonoBehaviour
 
 		while (true)
 		{
-			Dvalue += 0.02f;
-			lbSlider.value = Dvalue;
-			if (Dvalue >= oldValue)
+			barValue += 0.02f;
+			lbSlider.value = barValue;
+			if (barValue >= targetValue)
 			{
 				yield break;
 			}
