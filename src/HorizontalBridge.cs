@@ -42,14 +42,14 @@ public class HorizontalBridge : MonoBehaviour {
 		
 		//첫번째 다리
 		Transform tr_temp = tr.GetChild(bridgeArrayOrder);
-		Vector3 size_1 = tr_temp.transform.localPosition;
+		Vector3 startPos = tr_temp.transform.localPosition;
 		float sx = tr_temp.transform.GetChild(0).localScale.x;
 		float hsx = GV.gCubeSize*0.5f;
 		// Tile 0 is offset half a cube on X, and each X step adds a whole cube.
 		float resultPosX = GV.gCubeSize * bridgeArrayOrder + hsx;
 				
 		tr_temp.transform.localPosition = new Vector3 (resultPosX, GameManager.instance.minDownLength, 0);
-		StartCoroutine(BeginBridge(tr_temp, bridgeArrayOrder, size_1.y, false));
+		StartCoroutine(BeginBridge(tr_temp, bridgeArrayOrder, startPos.y, false));
 		
 		distanceZ = 0;
 		distanceX = resultPosX;
@@ -58,7 +58,7 @@ public class HorizontalBridge : MonoBehaviour {
 		int even = 1;
 		int evenOrderFlag = 0;
 		int oddOrderFlag = 0;
-		bool temp;
+		bool bGold;
 
 		// Each step moves one cube on one axis, so tiles touch without backtracking. Even draws
 		// step Z and odd draws step X; a third same draw in a row switches axis.
@@ -69,7 +69,7 @@ public class HorizontalBridge : MonoBehaviour {
 			if(i < mCount){
 		
 				int num = Random.Range(0,100);
-				size_1 = tr_temp.transform.localPosition;
+				startPos = tr_temp.transform.localPosition;
 				sx = tr_temp.transform.GetChild(0).localScale.x;
 				hsx = GV.gCubeSize*0.5f;
 				resultPosX = GV.gCubeSize * even + hsx;
@@ -99,12 +99,12 @@ public class HorizontalBridge : MonoBehaviour {
 				}
 		
 				if(array[i]%BridgeCoin == 0)
-					temp = true;
+					bGold = true;
 				else
-					temp = false;
+					bGold = false;
 									
 				tr_temp.transform.localPosition = new Vector3 (distanceX, GameManager.instance.minDownLength, distanceZ);
-				StartCoroutine(BeginBridge(tr_temp,i,size_1.y, temp));
+				StartCoroutine(BeginBridge(tr_temp,i,startPos.y, bGold));
 				if(i == nextCount)
 					tr_temp.name = "Next";
 				else
@@ -145,15 +145,15 @@ public class HorizontalBridge : MonoBehaviour {
 
 	}
 
-	IEnumerator BeginBridge(Transform tr,int idx,float posY, bool b){
+	IEnumerator BeginBridge(Transform tr,int idx,float posY, bool bGold){
 
 		// Tile idx starts rising after idx * fBridge_Interval; with 0.1, tile 5 starts at 0.5 s.
 		yield return new WaitForSeconds(idx*GameManager.instance.QuestItem.fBridge_Interval);
-		BeginTweenPosition (tr, idx, posY,b);
+		BeginTweenPosition (tr, idx, posY,bGold);
 
 	}
 
-	private void BeginTweenPosition(Transform tr,int idx,float posY, bool b){
+	private void BeginTweenPosition(Transform tr,int idx,float posY, bool bGold){
 		
 		TweenPosition tpTemp = tr.GetComponent<TweenPosition>();
 
@@ -171,7 +171,7 @@ public class HorizontalBridge : MonoBehaviour {
 		}
 
 		// Tweens are reused, so a tile without a pickup must drop any earlier finish callback.
-		if(b){
+		if(bGold){
 			tpTemp.eventReceiver = gameObject;
 			tpTemp.callWhenFinished = "makeGoldOdd";
 		}else{
@@ -191,20 +191,18 @@ public class HorizontalBridge : MonoBehaviour {
 	void makeGoldOdd(UITweener ut){
 		
 		Transform tempTr = ut.transform;
-		TweenPosition tpTemp = tempTr.transform.GetComponent<TweenPosition> ();
+		Transform pickupPos = tempTr.FindChild ("Pos_1");
 		
-		Transform temp = tempTr.FindChild ("Pos_1");
-		
-		if (temp.childCount != 0) {
-			temp.GetChild (0).gameObject.SetActive (false);
-			temp.GetChild (0).parent = null;
+		if (pickupPos.childCount != 0) {
+			pickupPos.GetChild (0).gameObject.SetActive (false);
+			pickupPos.GetChild (0).parent = null;
 		}
 		
 		int nGoldCnt = GameManager.instance.mGold2Obj.Count;
 		
 		if (nGoldCnt == 0) {
 			GameObject newObj = Instantiate (goldPrefab) as GameObject;
-			newObj.transform.parent = temp.transform;
+			newObj.transform.parent = pickupPos.transform;
 			newObj.transform.localPosition = Vector3.zero;
 			GameManager.instance.mGold2Obj.Add (newObj);
 			newObj.GetComponent<SilverCollider>().getReadyStatus = false;
@@ -223,7 +221,7 @@ public class HorizontalBridge : MonoBehaviour {
 				
 				if(oldObj.GetComponent<SilverCollider>().getReadyStatus){
 					
-					oldObj.transform.parent = temp.transform;
+					oldObj.transform.parent = pickupPos.transform;
 					oldObj.transform.localPosition = Vector3.zero;
 					oldObj.transform.FindChild ("Gain_Ruby").gameObject.SetActive (false);			
 					oldObj.transform.FindChild ("Body").gameObject.SetActive (true);
@@ -239,7 +237,7 @@ public class HorizontalBridge : MonoBehaviour {
 			
 			if(bMakeStatus == false){
 				GameObject newObj = Instantiate (goldPrefab) as GameObject;
-				newObj.transform.parent = temp.transform;
+				newObj.transform.parent = pickupPos.transform;
 				newObj.transform.localPosition = Vector3.zero;
 				GameManager.instance.mGold2Obj.Add (newObj);
 				newObj.name = GameManager.instance.mgoldCount.ToString();

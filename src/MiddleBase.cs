@@ -107,14 +107,14 @@ public class MiddleBase : MonoBehaviour {
 			
 			Transform tempTr = tw.transform;
 			
-			GameObject goldObj = GameManager.instance.dragonEffect;
+			GameObject dragonEffect = GameManager.instance.dragonEffect;
 			
-			goldObj.transform.parent = tempTr;
-			goldObj.gameObject.SetActive (true);
-			goldObj.transform.localPosition = Vector3.zero;
-			goldObj.transform.localScale = Vector3.one;
-			goldObj.transform.localEulerAngles = new Vector3 (-90, 180, 0);
-			Animation ani = goldObj.GetComponent<Animation>();
+			dragonEffect.transform.parent = tempTr;
+			dragonEffect.gameObject.SetActive (true);
+			dragonEffect.transform.localPosition = Vector3.zero;
+			dragonEffect.transform.localScale = Vector3.one;
+			dragonEffect.transform.localEulerAngles = new Vector3 (-90, 180, 0);
+			Animation ani = dragonEffect.GetComponent<Animation>();
 			// Starting at the clip's end with speed -1 plays it backward.
 			ani["Dragon_Appear_Effect_Hide"].time = ani["Dragon_Appear_Effect_Hide"].length;
 			ani["Dragon_Appear_Effect_Hide"].speed = -1;
@@ -123,20 +123,20 @@ public class MiddleBase : MonoBehaviour {
 		}else{
 			
 			Transform tempTr = tw.transform;
-			Transform temp = tempTr.FindChild ("GoldPos");
+			Transform goldPos = tempTr.FindChild ("GoldPos");
 			
 			// Permutation of 0..3, so array[0] + 1 picks one slot from G_01..G_04; GoldPos needs
 			// four children.
-			int[] array = temp.gameObject.AddComponent<RandomCreate>().CreateRandomValue(4);
+			int[] array = goldPos.gameObject.AddComponent<RandomCreate>().CreateRandomValue(4);
 
 			int rCount = (int)Well512.Next (1, 5);
 
 			for (int i=0; i<4; i++) {
-				Transform temp_1 =  temp.GetChild(i);
+				Transform slot =  goldPos.GetChild(i);
 				
-				if(temp_1.childCount != 0){
-					temp_1.GetChild(0).gameObject.SetActive(false);
-					temp_1.GetChild(0).gameObject.SetActive(false);
+				if(slot.childCount != 0){
+					slot.GetChild(0).gameObject.SetActive(false);
+					slot.GetChild(0).gameObject.SetActive(false);
 				}
 			}
 			
@@ -145,8 +145,8 @@ public class MiddleBase : MonoBehaviour {
 				int num = array[i]+1;	
 				string str = null;
 				str = "G_" + num.ToString("D2");
-				Transform temp_3 = temp.FindChild (str);
-				MakeGoldObject (temp_3);
+				Transform chosenSlot = goldPos.FindChild (str);
+				MakeGoldObject (chosenSlot);
 			}
 		}
 		
@@ -156,13 +156,13 @@ public class MiddleBase : MonoBehaviour {
 	/// Reuses the first inactive mGoldObj entry, with no ready check unlike the silver pool, and
 	/// otherwise instantiates one.
 	/// </summary>
-	private void MakeGoldObject(Transform temp)
+	private void MakeGoldObject(Transform slot)
 	{
 		int nGoldCnt = GameManager.instance.mGoldObj.Count;
 		
 		if (nGoldCnt == 0) {
 			GameObject newObj = Instantiate (GOLD_PREFAB) as GameObject;
-			newObj.transform.parent = temp.transform;
+			newObj.transform.parent = slot.transform;
 			newObj.transform.localPosition = Vector3.zero;
 			GameManager.instance.mGoldObj.Add( newObj);
 			
@@ -177,7 +177,7 @@ public class MiddleBase : MonoBehaviour {
 					continue;
 				}
 				
-				oldObj.transform.parent = temp.transform;
+				oldObj.transform.parent = slot.transform;
 				oldObj.transform.localPosition = Vector3.zero;
 				oldObj.SetActive (true);
 				oldObj.transform.FindChild ("Gain_Key").gameObject.SetActive (false);			
@@ -189,7 +189,7 @@ public class MiddleBase : MonoBehaviour {
 			
 			if(bMakeStatus == false){
 				GameObject newObj = Instantiate (GOLD_PREFAB) as GameObject;
-				newObj.transform.parent = temp.transform;
+				newObj.transform.parent = slot.transform;
 				newObj.transform.localPosition = Vector3.zero;
 				GameManager.instance.mGoldObj.Add( newObj);
 			}
@@ -235,7 +235,7 @@ public class MiddleBase : MonoBehaviour {
 		
 		tr.GetComponentInChildren<MiddleCollider>().reStart();
 
-		Vector3 size_1 = tr.transform.localPosition;
+		Vector3 startPos = tr.transform.localPosition;
 		// Half platform plus half tile puts the platform edge against the last tile: gMiddleSize 6
 		// and gCubeSize 2 give 4.
 		float hsx = (GV.gMiddleSize*0.5f);
@@ -243,7 +243,7 @@ public class MiddleBase : MonoBehaviour {
 		
 		tr.transform.localPosition = new Vector3 (m[0], GameManager.instance.minDownLength, (m[1]+hsx));
 		
-		StartCoroutine (EnableMiddleBase (tr, mCount, size_1.y));
+		StartCoroutine (EnableMiddleBase (tr, mCount, startPos.y));
 		
 		// The odd base uses P_2 as the next spawn and P_1 as the spare; the even base swaps them.
 		NGUITools.FindInParents<BasePosition>(this.gameObject).SetNextSpawPosOdd(tr.FindChild ("P_2").position, tr.FindChild ("P_2"));
@@ -264,13 +264,13 @@ public class MiddleBase : MonoBehaviour {
 		
 		tr.GetComponentInChildren<MiddleCollider>().reStart();
 
-		Vector3 size_1 = tr.transform.localPosition;
+		Vector3 startPos = tr.transform.localPosition;
 		float hsx = (GV.gMiddleSize*0.5f);
 		hsx += (GV.gCubeSize*0.5f);
 		
 		tr.transform.localPosition = new Vector3 ((m[1]+hsx), GameManager.instance.minDownLength, m[0]);
 		
-		StartCoroutine (EnableMiddleBase (tr, mCount, size_1.y));
+		StartCoroutine (EnableMiddleBase (tr, mCount, startPos.y));
 		
 		NGUITools.FindInParents<BasePosition>(this.gameObject).SetNextSpawPosEven(tr.FindChild ("P_1").position, tr.FindChild ("P_1"));
 		NGUITools.FindInParents<BasePosition>(this.gameObject).SetNextSpawPosEven_temp(tr.FindChild ("P_2").position, tr.FindChild ("P_2"));

@@ -165,13 +165,13 @@ public class SubHeadControl : MonoBehaviour {
 				// Two-digit names such as "07" keep the grid order the same as the list order.
 				go.name = i.ToString("D2");
 
-				headItem mGame = go.GetComponent<headItem>();
-				if (mGame == null)
+				headItem slot = go.GetComponent<headItem>();
+				if (slot == null)
 				{
-					mGame = go.AddComponent<headItem>();
+					slot = go.AddComponent<headItem>();
 				}
 				
-				mGame.setInit();
+				slot.setInit();
 			}
 
 			int maxsize = myAccount.instance.account.mHeadList.Count;
@@ -192,11 +192,11 @@ public class SubHeadControl : MonoBehaviour {
 		}
 		else
 		{
-			int tacmCnt = mTran.childCount;
-			for (int i = 0; i < tacmCnt; i++)
+			int slotCount = mTran.childCount;
+			for (int i = 0; i < slotCount; i++)
 			{
-				headItem mGame = mTran.GetChild(i).GetComponent<headItem>();
-				mGame.setInit2();
+				headItem slot = mTran.GetChild(i).GetComponent<headItem>();
+				slot.setInit2();
 			}
 		}
 
@@ -320,8 +320,8 @@ public class SubHeadControl : MonoBehaviour {
 			int itemCnt = mTran.childCount;
 			for (int i = 0; i < itemCnt; i++)
 			{
-				headItem mGame = mTran.GetChild(i).GetComponent<headItem>();
-				mGame.sellResult(order);
+				headItem slot = mTran.GetChild(i).GetComponent<headItem>();
+				slot.sellResult(order);
 			}
 
 			Invoke("SetUILabel", 0.2f);
@@ -362,12 +362,11 @@ public class SubHeadControl : MonoBehaviour {
 
 		if (cnt != 0)
 		{
-			int mHeadIndex = myAccount.instance.account.mHeadIndex;
 			int maxHead = myAccount.instance.account.mHeadList.Count;
 			for (int i = 0; i < maxHead; ++i)
 			{
-				headItem mGame = mTran.GetChild(i).GetComponent<headItem>();
-				mGame.unMountInit();
+				headItem slot = mTran.GetChild(i).GetComponent<headItem>();
+				slot.unMountInit();
 			}
 		}
 	}

@@ -43,14 +43,14 @@ public class VerticalBridge : MonoBehaviour {
 
 		//첫번째 다리
 		Transform tr_temp = tr.GetChild(bridgeArrayOrder);
-		Vector3 size_1 = tr_temp.transform.localPosition;
+		Vector3 startPos = tr_temp.transform.localPosition;
 		float sz = tr_temp.transform.GetChild(0).localScale.z;
 		float hsz = GV.gCubeSize*0.5f;
 		float resultPosZ = GV.gCubeSize * bridgeArrayOrder + hsz;
 
 		tr_temp.transform.localPosition = new Vector3 (0, GameManager.instance.minDownLength, resultPosZ);
-		bool temp = false;
-		StartCoroutine(BeginBridge(tr_temp, bridgeArrayOrder, size_1.y, false));
+		bool bGold = false;
+		StartCoroutine(BeginBridge(tr_temp, bridgeArrayOrder, startPos.y, false));
 
 		distanceZ = 0;
 		distanceX = resultPosZ;
@@ -69,7 +69,7 @@ public class VerticalBridge : MonoBehaviour {
 			if(i < mCount){
 
 				int num = Random.Range(0,100);
-				size_1 = tr_temp.transform.localPosition;
+				startPos = tr_temp.transform.localPosition;
 				sz = tr_temp.transform.GetChild(0).localScale.z;
 				hsz = GV.gCubeSize*0.5f;
 				// Computed before the branch from the Z steps taken so far.
@@ -100,13 +100,13 @@ public class VerticalBridge : MonoBehaviour {
 				}
 
 				if(array[i]%BridgeCoin == 0)
-					temp = true;
+					bGold = true;
 				else
-					temp = false;
+					bGold = false;
 
 				// distanceZ lands on X and distanceX on Z.
 				tr_temp.transform.localPosition = new Vector3 (distanceZ, GameManager.instance.minDownLength, distanceX);
-				StartCoroutine(BeginBridge(tr_temp,i,size_1.y, temp));
+				StartCoroutine(BeginBridge(tr_temp,i,startPos.y, bGold));
 				if(i == nextCount)
 					tr_temp.name = "Next";
 				else
@@ -126,7 +126,7 @@ public class VerticalBridge : MonoBehaviour {
 		
 	}
 
-	private void BeginTweenPosition(Transform tr,int idx,float posY, bool b){
+	private void BeginTweenPosition(Transform tr,int idx,float posY, bool bGold){
 
 		TweenPosition tpTemp = tr.GetComponent<TweenPosition>();
 
@@ -144,7 +144,7 @@ public class VerticalBridge : MonoBehaviour {
 		}
 
 		// The reused tween must drop an earlier callback when this tile has no pickup.
-		if(b){
+		if(bGold){
 			tpTemp.eventReceiver = gameObject;
 			tpTemp.callWhenFinished = "makeGold";
 		}else{
@@ -197,21 +197,19 @@ public class VerticalBridge : MonoBehaviour {
 	void makeGold(UITweener ut){
 		
 		Transform tempTr = ut.transform;
-		TweenPosition tpTemp = tempTr.transform.GetComponent<TweenPosition> ();
-
-		Transform temp = tempTr.FindChild ("Pos_1");
+		Transform pickupPos = tempTr.FindChild ("Pos_1");
 
 		// A pickup left from an earlier use is hidden and unparented first.
-		if (temp.childCount != 0) {
-			temp.GetChild (0).gameObject.SetActive (false);
-			temp.GetChild (0).parent = null;
+		if (pickupPos.childCount != 0) {
+			pickupPos.GetChild (0).gameObject.SetActive (false);
+			pickupPos.GetChild (0).parent = null;
 		}
 
 		int nGoldCnt = GameManager.instance.mGold2Obj.Count;
 
 		if (nGoldCnt == 0) {
 			GameObject newObj = Instantiate (goldPrefab) as GameObject;
-			newObj.transform.parent = temp.transform;
+			newObj.transform.parent = pickupPos.transform;
 			newObj.transform.localPosition = Vector3.zero;
 			GameManager.instance.mGold2Obj.Add (newObj);
 			newObj.GetComponent<SilverCollider>().getReadyStatus = false;
@@ -228,7 +226,7 @@ public class VerticalBridge : MonoBehaviour {
 				
 				if(oldObj.GetComponent<SilverCollider>().getReadyStatus){
 	
-					oldObj.transform.parent = temp.transform;
+					oldObj.transform.parent = pickupPos.transform;
 					oldObj.transform.localPosition = Vector3.zero;
 					oldObj.transform.FindChild ("Gain_Ruby").gameObject.SetActive (false);			
 					oldObj.transform.FindChild ("Body").gameObject.SetActive (true);
@@ -241,7 +239,7 @@ public class VerticalBridge : MonoBehaviour {
 
 			if(bMakeStatus == false){
 				GameObject newObj = Instantiate (goldPrefab) as GameObject;
-				newObj.transform.parent = temp.transform;
+				newObj.transform.parent = pickupPos.transform;
 				newObj.transform.localPosition = Vector3.zero;
 				GameManager.instance.mGold2Obj.Add (newObj);
 				newObj.GetComponent<SilverCollider>().getReadyStatus = false;

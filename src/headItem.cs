@@ -20,11 +20,11 @@ public class headItem : MonoBehaviour {
 		// int.Parse throws if the slot's name is not a number.
 		idx=int.Parse(this.transform.name);
 
-		EventDelegate menu=new EventDelegate(this,"OnSell");
-		btnSell.GetComponent<UIButton>().onClick.Add(menu);
+		EventDelegate clickHandler=new EventDelegate(this,"OnSell");
+		btnSell.GetComponent<UIButton>().onClick.Add(clickHandler);
 
-		menu=new EventDelegate(this,"OnMount");
-		btnMount.GetComponent<UIButton>().onClick.Add(menu);
+		clickHandler=new EventDelegate(this,"OnMount");
+		btnMount.GetComponent<UIButton>().onClick.Add(clickHandler);
 		
 		this.initializeItem(idx);
 	}
@@ -62,7 +62,7 @@ public class headItem : MonoBehaviour {
 			info.FindChild("New_icon").gameObject.SetActive(false);
 		}
 
-		HeadpieceStorage.Item school  = HeadpieceStorage.Get(item.headId);
+		HeadpieceStorage.Item headData  = HeadpieceStorage.Get(item.headId);
 		// A stat of zero or below shows no text and dims its label and icon to half alpha; alpha
 		// is never set back to full here.
 		if(item.damage<=0){
@@ -103,11 +103,11 @@ public class headItem : MonoBehaviour {
 		// Added only once, so a reused slot keeps its first name key; sellResult replaces it
 		// instead.
 		if(iLocal==null){
-			info.FindChild("UILabel_name").gameObject.AddComponent<UILocalize>().key = school.Name;
+			info.FindChild("UILabel_name").gameObject.AddComponent<UILocalize>().key = headData.Name;
 		}
 
 		Transform Mesh = info.FindChild ("Mesh").GetChild (0);
-		GameObject prefab=Resources.Load("prefab/Headpiece_GUI/"+school.prefab, typeof(GameObject)) as GameObject;
+		GameObject prefab=Resources.Load("prefab/Headpiece_GUI/"+headData.prefab, typeof(GameObject)) as GameObject;
 		if (prefab==null) {
 			Debug.LogWarning("car is null");
 		}
@@ -206,7 +206,7 @@ public class headItem : MonoBehaviour {
 			info.FindChild("New_icon").gameObject.SetActive(false);
 		}
 		
-		HeadpieceStorage.Item school	= HeadpieceStorage.Get(item.headId);
+		HeadpieceStorage.Item headData	= HeadpieceStorage.Get(item.headId);
 		
 		if(item.damage<=0){
 			info.FindChild("UILabel_stat1").GetComponent<UILabel> ().text = string.Empty;
@@ -251,12 +251,12 @@ public class headItem : MonoBehaviour {
 		// info update
 		UILocalize iLocal=info.FindChild("UILabel_name").GetComponent<UILocalize> ();
 		if(iLocal==null){
-			info.FindChild("UILabel_name").gameObject.AddComponent<UILocalize>().key = school.Name;
+			info.FindChild("UILabel_name").gameObject.AddComponent<UILocalize>().key = headData.Name;
 		}else{
 			// The old UILocalize is swapped for a new one so the name key matches the headpiece
 			// now in this slot.
 			Destroy(iLocal);
-			info.FindChild("UILabel_name").gameObject.AddComponent<UILocalize>().key = school.Name;
+			info.FindChild("UILabel_name").gameObject.AddComponent<UILocalize>().key = headData.Name;
 		}
 		
 		Transform Mesh = info.FindChild ("Mesh").GetChild (0);
@@ -265,7 +265,7 @@ public class headItem : MonoBehaviour {
 		if(Mesh.childCount!=0){
 			Destroy(Mesh.GetChild(0).gameObject);
 		}
-		GameObject prefab=Resources.Load("prefab/Headpiece_GUI/"+school.prefab, typeof(GameObject)) as GameObject;
+		GameObject prefab=Resources.Load("prefab/Headpiece_GUI/"+headData.prefab, typeof(GameObject)) as GameObject;
 		if (prefab==null) {
 			Debug.LogWarning("car is null");
 		}
