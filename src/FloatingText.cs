@@ -155,8 +155,7 @@ public class FloatingText : MonoBehaviour
             // Counts as in view only when x and y lie strictly inside 0 to 1 and, for a
             // perspective camera, the point is in front (z > 0); otherwise the label hides and
             // stops tracking.
-            int xInt = ((!worldCamera.orthographic && !(pos.z > 0)) || !(pos.x > 0 && pos.x < 1 && pos.y > 0 && pos.y < 1)) ? 0 : 1;
-            bool iinView = xInt == 1;
+            bool iinView = (worldCamera.orthographic || pos.z > 0) && pos.x > 0 && pos.x < 1 && pos.y > 0 && pos.y < 1;
 
             if (iinView)
             {

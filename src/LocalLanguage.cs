@@ -16,52 +16,52 @@ public class LocalLanguage : MonoBehaviour {
 	/// missing or unknown code goes to USA.
 	/// </summary>
 	public void refreshLocal(GameObject obj){
-		string currentBut=string.Empty;
-		string curLanguage=string.Empty;
+		string flagSprite=string.Empty;
+		string nextCountry=string.Empty;
 		GV.gCountryCode=EncryptedPlayerPrefs.GetString ("gCountry");
 		switch (GV.gCountryCode) {
 		case "KOR":
-			curLanguage = "JPN";
+			nextCountry = "JPN";
 			break;
 		case "JPN":
-			curLanguage = "CHN";
+			nextCountry = "CHN";
 			break;
 		case "CHN":
-			curLanguage = "USA";
+			nextCountry = "USA";
 			break;
 		case "USA":
-			curLanguage = "KOR";
+			nextCountry = "KOR";
 			break;
 		default:
-			curLanguage = "USA";
+			nextCountry = "USA";
 			break;
 		}			
-		switch (curLanguage) {
+		switch (nextCountry) {
 		case "KOR":
 			Localization.language="KOR";		
-			currentBut="Nflag_korea";
+			flagSprite="Nflag_korea";
 			break;
 		case "JPN":
 			Localization.language="JPN";		
-			currentBut="Nflag_japan";
+			flagSprite="Nflag_japan";
 			break;
         case "CHN":
 			Localization.language="CHN";		
-			currentBut="Nflag_china";
+			flagSprite="Nflag_china";
 			break;
 		case "USA":
 			// The "USA" country code maps to the "ENG" localization key.
 			Localization.language="ENG";		
-			currentBut="Nflag_eng";
+			flagSprite="Nflag_eng";
 			break;
 		default:
 			Localization.language="ENG";
-			currentBut="Nflag_eng";
+			flagSprite="Nflag_eng";
 			break;
 		}
 		// The new code is saved so the next call moves on from it.
-		EncryptedPlayerPrefs.SetString ("gCountry",curLanguage);
-		obj.transform.FindChild("icon_nation").GetComponent<UISprite>().spriteName=currentBut;
+		EncryptedPlayerPrefs.SetString ("gCountry",nextCountry);
+		obj.transform.FindChild("icon_nation").GetComponent<UISprite>().spriteName=flagSprite;
 		obj.transform.FindChild("icon_nation").GetComponent<UISprite>().SetDimensions(61,61);
 	}
 

@@ -16,24 +16,24 @@ public class SplashManager : MonoBehaviour
 	}
 	public void CheckAbVersion()
 	{
-		String briji = null;
+		String bundleUrl = null;
 		
 		if (Application.isEditor) {
-			briji = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim() + ".unity3d";
+			bundleUrl = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim() + ".unity3d";
 		} else {
 			if (Application.platform == RuntimePlatform.Android) { 
-				briji = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim () + ".unity3d";
+				bundleUrl = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim () + ".unity3d";
 			} else if (Application.platform == RuntimePlatform.IPhonePlayer) { 
-				briji = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim () + ".unity3d";
+				bundleUrl = "https://cdn.example/assetBundle/HW_AB_" + GV.gInfo.bundleVer.Trim () + ".unity3d";
 			}
 		}
-		AssetBundle ab = AssetBundleManager.getAssetBundle (briji, int.Parse (GV.gInfo.bundleVer));
+		AssetBundle ab = AssetBundleManager.getAssetBundle (bundleUrl, int.Parse (GV.gInfo.bundleVer));
 		
 		
 		// A missing cached bundle starts a download; GV.bAB is set here only when a bundle is
 		// found.
 		if (!ab) {
-			StartCoroutine ("DownloadAbText", briji);
+			StartCoroutine ("DownloadAbText", bundleUrl);
 		}else{
 			//Call the Manager Scripts
 			AccountManager.instance.txtbundle = ab;

@@ -77,46 +77,46 @@ public class SubNextControl : MonoBehaviour {
         GameObject objInfo = transform.FindChild("BG_Group").FindChild("Unlock_info").gameObject;
         objInfo.SetActive(true);
         reID -= 1;
-        HeadpieceStorage.proItem intItem = HeadpieceStorage.proGet(reID);
+        HeadpieceStorage.proItem prevItem = HeadpieceStorage.proGet(reID);
         Transform objHeadInfo = objInfo.transform.FindChild("Info_Headpiece");
         objHeadInfo.gameObject.SetActive(true);
         // Icons are only dimmed here and never restored to full alpha, so the dim persists across
         // calls on this panel.
-        if ((item.Damage_Max - intItem.Damage_Max) == 0)
+        if ((item.Damage_Max - prevItem.Damage_Max) == 0)
         {
             objHeadInfo.FindChild("icon_1").GetComponent<UISprite>().alpha = 0.5f;
             objHeadInfo.FindChild("UILabel_stat1").GetComponent<UILabel>().text = string.Empty;
         }
         else
         {
-            objHeadInfo.FindChild("UILabel_stat1").GetComponent<UILabel>().text = string.Format("{0}▶{1}", intItem.Damage_Max, item.Damage_Max);
+            objHeadInfo.FindChild("UILabel_stat1").GetComponent<UILabel>().text = string.Format("{0}▶{1}", prevItem.Damage_Max, item.Damage_Max);
         }
 
-        if ((item.Speed_Max - intItem.Speed_Max) == 0)
+        if ((item.Speed_Max - prevItem.Speed_Max) == 0)
         {
             objHeadInfo.FindChild("icon_2").GetComponent<UISprite>().alpha = 0.5f;
             objHeadInfo.FindChild("UILabel_stat2").GetComponent<UILabel>().text = string.Empty;
         }else
         {
-            objHeadInfo.FindChild("UILabel_stat2").GetComponent<UILabel>().text = string.Format("-{0}%▶-{1}%", intItem.Speed_Max, item.Speed_Max);
+            objHeadInfo.FindChild("UILabel_stat2").GetComponent<UILabel>().text = string.Format("-{0}%▶-{1}%", prevItem.Speed_Max, item.Speed_Max);
         }
 
-        if((item.Warrior_Max - intItem.Warrior_Max) == 0)
+        if((item.Warrior_Max - prevItem.Warrior_Max) == 0)
         {
             objHeadInfo.FindChild("icon_3").GetComponent<UISprite>().alpha = 0.5f;
             objHeadInfo.FindChild("UILabel_stat3").GetComponent<UILabel>().text = string.Empty;
         }   else
         {
-            objHeadInfo.FindChild("UILabel_stat3").GetComponent<UILabel>().text = string.Format("{0}%▶{1}%", intItem.Warrior_Max, item.Warrior_Max);
+            objHeadInfo.FindChild("UILabel_stat3").GetComponent<UILabel>().text = string.Format("{0}%▶{1}%", prevItem.Warrior_Max, item.Warrior_Max);
         }
 
-        if ((item.Poison_Max - intItem.Poison_Max) == 0)
+        if ((item.Poison_Max - prevItem.Poison_Max) == 0)
         {
             objHeadInfo.FindChild("icon_4").GetComponent<UISprite>().alpha = 0.5f;
             objHeadInfo.FindChild("UILabel_stat4").GetComponent<UILabel>().text = string.Empty;
         }else
         {
-            objHeadInfo.FindChild("UILabel_stat4").GetComponent<UILabel>().text = string.Format("{0}DPS(10S)▶{1}DPS(10S)", intItem.Poison_Max, item.Poison_Max);
+            objHeadInfo.FindChild("UILabel_stat4").GetComponent<UILabel>().text = string.Format("{0}DPS(10S)▶{1}DPS(10S)", prevItem.Poison_Max, item.Poison_Max);
         }
 
         // Slot_Notice 2 also shows the warrior-capacity change, from the previous entry's
@@ -124,8 +124,7 @@ public class SubNextControl : MonoBehaviour {
         if (item.Slot_Notice == 2)
         {
             objInfo.transform.FindChild("Info_Warrior").gameObject.SetActive(true);
-            int iWCount = item.Warrior_MaxCount;
-            objInfo.transform.FindChild("Info_Warrior").FindChild("UILabel_W").GetComponent<UILabel>().text = string.Format("{0}▶{1}", intItem.Warrior_MaxCount, iWCount);
+            objInfo.transform.FindChild("Info_Warrior").FindChild("UILabel_W").GetComponent<UILabel>().text = string.Format("{0}▶{1}", prevItem.Warrior_MaxCount, item.Warrior_MaxCount);
         }
     }
 

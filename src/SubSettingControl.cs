@@ -38,13 +38,13 @@ public class SubSettingControl : MonoBehaviour {
         Transform soundBtn = transform.FindChild("BTN_Sound");
         // Only 0 and values of 1 or more change the sound toggle; anything in between leaves both
         // children as the prefab set them.
-        float _f = EncryptedPlayerPrefs.GetFloat("mSound");
-        if (_f == 0f)
+        float soundVolume = EncryptedPlayerPrefs.GetFloat("mSound");
+        if (soundVolume == 0f)
         {
             soundBtn.FindChild("Sound_On").gameObject.SetActive(false);
             soundBtn.FindChild("Sound_Off").gameObject.SetActive(true);
         }
-        else if (_f >= 1f)
+        else if (soundVolume >= 1f)
         {
             soundBtn.FindChild("Sound_On").gameObject.SetActive(true);
             soundBtn.FindChild("Sound_Off").gameObject.SetActive(false);

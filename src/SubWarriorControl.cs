@@ -24,8 +24,8 @@ public class SubWarriorControl : MonoBehaviour {
 
         // Gold prices are keyed from 9000 plus the number of warriors already bought, so after 3
         // purchases the price comes from entry 9003.
-        int laterGoldPrice = myAccount.instance.account.addWarriorCnt + 9000;
-        int goldPrice = WarriorPriceStorage.Get(laterGoldPrice).Gold;
+        int nextPriceId = myAccount.instance.account.addWarriorCnt + 9000;
+        int goldPrice = WarriorPriceStorage.Get(nextPriceId).Gold;
 
         // The Off overlay covers the gold button while the player cannot afford the next warrior.
         bool check = MonoSingleton<AccountManager>.instance.checkMyGold(goldPrice);
@@ -86,8 +86,8 @@ public class SubWarriorControl : MonoBehaviour {
                 return;
             }
 
-            int laterGoldPrice = myAccount.instance.account.addWarriorCnt + 9000;
-            WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(laterGoldPrice);
+            int nextPriceId = myAccount.instance.account.addWarriorCnt + 9000;
+            WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(nextPriceId);
             transform.FindChild("BTN_Gold").FindChild("BTN_Add").FindChild("Label").GetComponent<UILabel>().text = temp.Gold.ToString();
 
         }
@@ -124,8 +124,8 @@ public class SubWarriorControl : MonoBehaviour {
                 transform.FindChild("BTN_Cash").gameObject.SetActive(false);
                 return;
             }
-            int laterGoldPrice = myAccount.instance.account.addWarriorCnt + 9000;
-            WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(laterGoldPrice);
+            int nextPriceId = myAccount.instance.account.addWarriorCnt + 9000;
+            WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(nextPriceId);
 
             bool check = MonoSingleton<AccountManager>.instance.checkMyGold(temp.Gold);
             if (check)
@@ -160,8 +160,8 @@ public class SubWarriorControl : MonoBehaviour {
         }
         else
         {
-            int laterGoldPrice = myAccount.instance.account.addWarriorCnt + 9000;
-            WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(laterGoldPrice);
+            int nextPriceId = myAccount.instance.account.addWarriorCnt + 9000;
+            WarriorPriceStorage.Item temp = WarriorPriceStorage.Get(nextPriceId);
             transform.FindChild("BTN_Gold").FindChild("BTN_Add").FindChild("Label").GetComponent<UILabel>().text = temp.Gold.ToString();
         }
     }

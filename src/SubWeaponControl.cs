@@ -5,7 +5,7 @@ public class SubWeaponControl : MonoBehaviour {
     public GameObject scrollView;
     public GameObject upgradeAni;
 
-    private bool b = false;
+    private bool bScrolled = false;
     private int weaponCnt;
     // Use this for initialization
     void Start () {
@@ -48,37 +48,35 @@ public class SubWeaponControl : MonoBehaviour {
 
         // The flag makes the initial scroll happen only on the first setInit; later calls just
         // refresh the items.
-        if(!b){
+        if(!bScrolled){
             int useWNum = myAccount.instance.account.weaponID;
             weaponCnt = WeaponStorage.Get(useWNum).Weapon;
             // The 0.4 second delay lets the items lay out before the spring scroll begins.
             Invoke("testSpring",0.4f);
-            b = true;
+            bScrolled = true;
         }
     }
 
     void initialPos()
     {
         int weaponID = myAccount.instance.account.weaponID;
-        int _w = WeaponStorage.Get(weaponID).Weapon;
-        if (_w == 1)
+        int weaponNum = WeaponStorage.Get(weaponID).Weapon;
+        if (weaponNum == 1)
         {
             scrollView.GetComponent<UIScrollBar>().value = 0f;
         }
         else
         {
             // The weapon number is mapped onto 20 steps of the scrollbar, so weapon 5 gives 0.25.
-            float iCnt = _w / (float)20;
-            scrollView.GetComponent<UIScrollBar>().value = iCnt;
+            scrollView.GetComponent<UIScrollBar>().value = weaponNum / (float)20;
         }
     }
 
     public void ResetInit(int idx)
     {
         Transform weaponTF = scrollView.transform.GetChild(0);
-        // This local hides the weaponCnt field, which is left unchanged here.
-        int weaponCnt = weaponTF.childCount;
-        for (int i = 0; i < weaponCnt; i++)
+        int childCnt = weaponTF.childCount;
+        for (int i = 0; i < childCnt; i++)
         {
             GameObject go = weaponTF.GetChild(i).gameObject;
             weaponItem _setInfo = go.GetComponent<weaponItem>();

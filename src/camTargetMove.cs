@@ -6,13 +6,13 @@ public class camTargetMove : MonoBehaviour {
 
 	Vector3 velocity = Vector3.zero;
 
-	Vector3 targetPos;
+	Vector3 moveDir;
 	
 	bool _isLerping;
 	public Vector3 MoveDir
 	{
-		get{return targetPos;}
-		set{targetPos = value;}
+		get{return moveDir;}
+		set{moveDir = value;}
 	}
 	
 	/// <summary>
@@ -45,7 +45,7 @@ public class camTargetMove : MonoBehaviour {
 		_startPosition = transform.position;
 		// The end point is fixed when the glide starts; MoveDir scaled by the distance. Changing
 		// either afterwards only affects the next glide.
-		_endPosition = transform.position + targetPos * distanceToMove;
+		_endPosition = transform.position + moveDir * distanceToMove;
 		
 	}
 	

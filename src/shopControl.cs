@@ -23,14 +23,14 @@ public class shopControl : MonoBehaviour {
 		{
 			GameObject go = scrollView.transform.GetChild(i).gameObject;
 			
-			shopItem mGame = go.GetComponent<shopItem>();
+			shopItem item = go.GetComponent<shopItem>();
 			
-			if(mGame == null)
+			if(item == null)
 			{
-				mGame = go.AddComponent<shopItem>();
+				item = go.AddComponent<shopItem>();
 			}
 			
-			mGame.setInit();
+			item.setInit();
 		}
 	}
 }

@@ -77,15 +77,15 @@ public class waitLoading : MonoBehaviour {
 		}
 
 
-		UISprite _mvalue = temp.transform.FindChild("icon").GetComponent<UISprite>();
-		_mvalue.fillAmount=0;
+		UISprite fillIcon = temp.transform.FindChild("icon").GetComponent<UISprite>();
+		fillIcon.fillAmount=0;
 		
 		float delta=0.05f;
 		float mdelta=0f;
 		loadingBar=temp;
 		while(bWait)
 		{
-			_mvalue.fillAmount=mdelta;
+			fillIcon.fillAmount=mdelta;
 			mdelta+=delta;
 			if(mdelta>1.0f){
 				mdelta=0f;

@@ -92,9 +92,9 @@ public class weaponItem : MonoBehaviour
 				complete.gameObject.SetActive(false);
 				
 				int iUnlock = WeaponStorage.Get(idx).Unlock_Day;
-				int naccount =  MonoSingleton<AccountManager>.instance.QuestItem.User_Level;
+				int userLevel =  MonoSingleton<AccountManager>.instance.QuestItem.User_Level;
 				locked.FindChild("Label").GetComponent<UILabel>().text = string.Format("{0}", iUnlock);
-				if(iUnlock <= naccount)
+				if(iUnlock <= userLevel)
 				{
 					locked.gameObject.SetActive(false);
 				}
@@ -124,8 +124,6 @@ public class weaponItem : MonoBehaviour
 		if(target.childCount != 0)
 			return;
 		
-		int idx1 = int.Parse(transform.name);
-			
 		GameObject origin = Resources.Load("prefab/Weapon_GUI/Weapon_"+transform.name, typeof(GameObject)) as GameObject;
 		
 		if(origin == null)
